@@ -1,4 +1,3 @@
-using ExitGames.Client.Photon.Chat;
 using ExitGames.Client.Photon;
 using System;
 using UnityEngine.UI;

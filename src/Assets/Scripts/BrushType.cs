@@ -1,0 +1,12 @@
+// drawing tools
+public enum BrushType
+{
+    Pen,
+    Eraser,
+    Fill,
+    Box,
+    Circle,
+    Line,
+    Bomb,
+    Voiting
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// line of the top panel
+public class TopName : MonoBehaviour
+{
+}

@@ -1,0 +1,6 @@
+// game modes, as in the mode dropdown
+public enum typeGame
+{
+    PAINTER,
+    CROC
+}
