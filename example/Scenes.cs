@@ -105,15 +105,16 @@ public static class Scenes
         Place(gm, Place(gm, canvas, "!SingUpPanel"), "LogIn", "tlogIn", "regL1", "regD1", "pas1", "tPas1", "regL2", "regD2", "pas2", "tPas2", "regL3", "regD3", "BTRegistration", "singUpBTtext");
         Transform lobby = Place(gm, canvas, "!LobbyPanel");
         Place(gm, lobby, "online", "region", "create", "refresh", "connect", "!conStatus", "serverListContent", "tBTCreate", "tBTConnect", "serverNameFind");
-        Place(gm, Place(gm, lobby, "!errorFind"), "tFindError");
+        Transform connecting = Place(gm, canvas, "!ConnectingPanel");
+        Place(gm, connecting, "tCLoading");
+        Place(gm, Place(gm, connecting, "!errorFind"), "tFindError");
+        Place(gm, Place(gm, connecting, "!errorName"), "tErrorName");
         Place(gm, Place(gm, lobby, "!errorNEmpy"), "tNameError");
         Transform friends = Place(fm, lobby, "!FriendList");
         Place(fm, friends, "FriendsCountText", "LogText", "PanelList");
         Add<InputField>("AddFriendField", friends);
         Transform creation = Place(gm, canvas, "!CreationPanel");
         Place(gm, creation, "tBTCte", "tInfoNameRoom", "serverName", "mode", "tCreateInfo", "cVisible", "tсVisible");
-        Place(gm, Place(gm, creation, "!errorName"), "tErrorName");
-        Place(gm, Place(gm, canvas, "!ConnectingPanel"), "tCLoading");
         Place(gm, Place(gm, canvas, "!LoadingScreen"), "tOnLoad", "tGLoading");
         Place(gm, Place(gm, canvas, "!OptionsPanel"), "tVolume", "Volume", "tTouchTime", "tSensSlider", "tTouchSpeed", "tSpeedSlider", "languageText", "!EscButton");
         Transform shop = Place(gm, canvas, "!ShopPanel");
@@ -133,7 +134,7 @@ public static class Scenes
         Place(gm, Place(gm, game, "!Timer"), "TimerText");
         Place(gm, game, "MSG", "PingView", "BtOpt", "BtChat", "KeyBoardChat", "!CrocChat", "!painterChat", "!LikeButtons");
         Place(gm, Place(gm, game, "!BTS"), "tStartGameBT");
-        Place(gm, game, "!ServerBTChangeTHM");
+        Add<Text>("Label", Place(gm, game, "!ServerBTChangeTHM")).text = "New theme (T)";
         Place(gm, Place(gm, game, "!PanelWinner"), "Winner", "Painter");
         Place(gm, Place(gm, game, "!PanelNobody"), "NobodyText");
         Place(gm, Place(gm, game, "!PanelLeave"), "Leaver");
