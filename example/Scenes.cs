@@ -237,6 +237,7 @@ public static class Scenes
         lm.spawnToLobby = Points("LobbySpawn", 12, 0);
         lm.spawnToGame = Points("GameSpawn", 12, 10);
         lm.Planes = Enumerable.Range(0, 12).Select(i => Plane("Plane" + i, null, false)).ToArray();
+        foreach (GameObject plane in lm.Planes) plane.GetComponent<MeshCollider>().enabled = false;
         lm.PlanesTexture = lm.Planes.Select(p => p.GetComponent<MeshRenderer>()).ToArray();
         lm.TextPlanes = lm.Planes.Select(p => Add<Text>("Name", p.transform)).ToArray();
         lm.Lobby4Planes = Obj("Lobby4Planes", null, true);
