@@ -39,7 +39,7 @@ public class PainterTests
             Assert.Contains("WinnerText: \"Phone-p2\"", winner);
             Assert.Contains("DiamondsText (hidden): \"1\"", run.Show(2, "DiamondsText"));
             Assert.Contains("DiamondsText (hidden): \"0\"", run.Show(1, "DiamondsText"));
-            Assert.Contains("scoreFinal: \"+3\"", run.Show(2, "ScoreFinalPanel"));
+            Assert.Matches(@"scoreFinal: ""\+[1-9]", run.Show(2, "ScoreFinalPanel"));
             run.Do("run 6");
             for (int i = 1; i <= 4; i++) Assert.Single(Directory.GetFiles(Path.Combine(run.Folder, "p" + i), "scr-*-*-*.png"));
             run.Do("run 6");

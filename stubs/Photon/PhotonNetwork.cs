@@ -11,7 +11,7 @@ public static class PhotonNetwork
     internal static int client;
     static bool connectedFlag, lobbyFlag, roomFlag, loadingLevel;
     static Room currentRoom;
-    static int nextViewId = 1;
+    static int nextViewId = 1, master;
     static readonly List<object[]> queue = new List<object[]>();
     static readonly Dictionary<int, PhotonPlayer> known = new Dictionary<int, PhotonPlayer>();
 
@@ -43,8 +43,9 @@ public static class PhotonNetwork
     public static Room room { get { return inRoom ? currentRoom : null; } }
     public static double time { get { return server == null ? 0 : server.Time; } }
     public static int countOfPlayers { get { return connected ? server.CountOfPlayers((int)networkingPeer.CloudRegion) : 0; } }
-    public static bool isMasterClient { get { return inRoom && server.Master(client) == player.ID; } }
-    public static PhotonPlayer masterClient { get { return inRoom ? PlayerFor(server.Master(client)) : null; } }
+    // the master as this device last heard it
+    public static bool isMasterClient { get { return inRoom && master == player.ID; } }
+    public static PhotonPlayer masterClient { get { return inRoom ? PlayerFor(master) : null; } }
     public static PhotonPlayer[] otherPlayers { get { return playerList.Where(p => !p.IsLocal).ToArray(); } }
 
     public static PhotonPlayer[] playerList
@@ -223,11 +224,15 @@ public static class PhotonNetwork
                     roomFlag = true;
                     lobbyFlag = false;
                     player.ID = server.Actor(client);
+                    master = server.Master(client);
                     currentRoom = new Room(server.RoomInfo(client));
                     Engine.Broadcast(kind);
                     break;
-                case "OnPhotonPlayerConnected":
                 case "OnMasterClientSwitched":
+                    master = (int)m[1];
+                    Broadcast(kind, PlayerFor(master));
+                    break;
+                case "OnPhotonPlayerConnected":
                     Broadcast(kind, PlayerFor((int)m[1]));
                     break;
                 case "OnPhotonPlayerDisconnected":

@@ -150,7 +150,7 @@ public class PhotonPlayer
     }
 
     public string UserId { get { return nickName; } }
-    public bool IsMasterClient { get { return PhotonNetwork.inRoom && PhotonNetwork.Server.Master(PhotonNetwork.client) == ID; } }
+    public bool IsMasterClient { get { return PhotonNetwork.masterClient == this; } }
 
     public ExitGames.Client.Photon.Hashtable CustomProperties { get { return PhotonNetwork.Refresh(this).props; } }
 

@@ -16,7 +16,7 @@ namespace PhotonServer
             public Room Room;
             public int Actor;
             public Dictionary<object, object> Props = new Dictionary<object, object>();
-            public List<object[]> Outbox = new List<object[]>();
+            public List<(int tick, object[] message)> Outbox = new List<(int, object[])>();
         }
 
         public class Room
@@ -34,21 +34,26 @@ namespace PhotonServer
 
         readonly Dictionary<int, Client> clients = new Dictionary<int, Client>();
         readonly List<Room> rooms = new List<Room>();
-        int nextClient = 1;
+        int nextClient = 1, tick;
 
         // the server's clock, advanced by the devices' frames
         public double Time;
 
-        public void Advance(double seconds) { Time += seconds; }
+        public void Advance(double seconds)
+        {
+            Time += seconds;
+            tick++;
+        }
 
-        static void Send(Client c, params object[] message) { c.Outbox.Add(message); }
+        void Send(Client c, params object[] message) { c.Outbox.Add((tick, message)); }
 
+        // what was sent before this frame began
         public List<object[]> Poll(int client)
         {
             if (!clients.TryGetValue(client, out Client c)) return new List<object[]>();
-            List<object[]> messages = c.Outbox;
-            c.Outbox = new List<object[]>();
-            return messages;
+            List<object[]> due = c.Outbox.Where(m => m.tick < tick).Select(m => m.message).ToList();
+            c.Outbox.RemoveAll(m => m.tick < tick);
+            return due;
         }
 
         public int Connect(int region, string userId)

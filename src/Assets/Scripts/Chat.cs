@@ -79,8 +79,8 @@ public class Chat : Photon.MonoBehaviour
         if (actor == PhotonNetwork.player.ID)
         {
             localCrocPoints += 10;
+            CrocManager.singleton.showScore = true;     // points shown when the next round opens
         }
-        CrocManager.singleton.showScore = true;
         CrocManager.singleton.Wins();
     }
 
