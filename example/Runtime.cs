@@ -170,7 +170,7 @@ public class Runtime
         InputField field = go.GetComponent<InputField>();
         if (field != null) parts.Add("[" + field.text + "]");
         Text text = go.GetComponent<Text>();
-        if (text != null && text.enabled && text.canvasRenderer.GetAlpha() > 0 && text.text != "" && !(go.transform.parent != null && go.transform.parent.GetComponent<InputField>() != null && field == null)) parts.Add("\"" + text.text + "\"");
+        if (text != null && text.enabled && text.canvasRenderer.GetAlpha() > 0 && text.text != "" && !(go.transform.parent != null && go.transform.parent.GetComponent<InputField>() != null && field == null)) parts.Add("\"" + text.text + "\"" + (text.fontSize == 14 ? "" : " (size " + text.fontSize + ")"));
         Toggle toggle = go.GetComponent<Toggle>();
         if (toggle != null) parts.Add(toggle.isOn ? "[x]" : "[ ]");
         Slider slider = go.GetComponent<Slider>();
@@ -181,6 +181,8 @@ public class Runtime
         if (s != null && !s.interactable) parts.Add("(disabled)");
         Image image = go.GetComponent<Image>();
         if (image != null && image.enabled && image.sprite != null) parts.Add("(" + image.sprite.name + ")");
+        Player player = go.GetComponent<Player>();
+        if (player != null && player.photonView.isMine) parts.Add("(look " + player.mouseLook.XSensitivity.ToString("0.##", CultureInfo.InvariantCulture) + ")");
         Renderer r = go.GetComponent<Renderer>();
         if (r != null && r.enabled && r.material.mainTexture is Texture2D tex) parts.Add(Picture(tex));
         return parts.Count == 0 ? null : string.Join(" ", parts);

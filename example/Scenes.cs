@@ -118,7 +118,8 @@ public static class Scenes
         Place(gm, Place(gm, canvas, "!LoadingScreen"), "tOnLoad", "tGLoading");
         Place(gm, Place(gm, canvas, "!OptionsPanel"), "tVolume", "Volume", "tTouchTime", "tSensSlider", "tTouchSpeed", "tSpeedSlider", "languageText", "!EscButton");
         Transform shop = Place(gm, canvas, "!ShopPanel");
-        Place(gm, shop, "tSelectSkin", "skinName", "DiamondsText", "buttonSelect");
+        Place(gm, shop, "tSelectSkin", "skinName", "DiamondsText");
+        Add<Text>("Label", Place(gm, shop, "buttonSelect")).text = "SELECT";
         Add<Text>("Cost", Place(gm, shop, "buttonBuy"));
         Transform gallery = Place(gm, canvas, "!GalleryPanel");
         Place(gm, gallery, "tMyGallery", "NameInGallery", "ScoreInGallery", "DiamondInGallery", "ThemeGallery", "LikesGallery");
