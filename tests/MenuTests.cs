@@ -82,6 +82,31 @@ public class MenuTests
     }
 
     [Fact]
+    public void MenuButtonsChangePanelsAndReturnOnTheEscWindowLeavesTheRoom()
+    {
+        using (Run run = new Run(1))
+        {
+            run.Do("p1 call GameManager.BTOptions");
+            Assert.Contains("OptionsPanel\n", run.Show(1, "OptionsPanel"));
+            run.Do("p1 call GameManager.BTBackToMenu", "p1 call GameManager.BTControllOpen");
+            Assert.Contains("ControllPanel\n", run.Show(1, "ControllPanel"));
+            run.Do("p1 call GameManager.BTControllClose", "p1 call GameManager.BTLink");
+            string menu = run.Show(1);
+            Assert.Contains("MenuPanel", menu);
+            Assert.Contains("> OpenURL https://", menu);
+            run.Do("p1 call GameManager.BTPlay", "run 2", "p1 key Tab", "run 0.1");
+            Assert.Contains("OptionsPanel\n", run.Show(1, "OptionsPanel"));
+            run.Do("p1 key Escape", "run 0.1", "p1 key LeftShift", "run 0.1");
+            Assert.Contains("GamePanel\n", run.Show(1, "GamePanel"));
+            Assert.Contains("Help1\n", run.Show(1, "Help1"));
+            run.Do("p1 call GameManager.BTOpenEscPanel", "p1 key Return", "run 1");
+            Assert.Contains("== p1 AfterGame ==", run.Show(1));
+            run.Do("p1 call GameManager.BTExit");
+            Assert.Contains("> Quit", run.Show(1));
+        }
+    }
+
+    [Fact]
     public void FpsLabelShowsTheFrameRate()
     {
         using (Run run = new Run(1))
