@@ -33,8 +33,11 @@ public class PainterTests
         using (Run run = QuickRoom(4))
         {
             DrawRound(run, 4);
+            run.Show(1);
+            run.Do("p2 aim LobbyPlane1 0.5 0.5", "p2 press", "run 1", "p2 release", "run 0.1");
+            Assert.DoesNotContain("fxCoin", run.Show(1));
             Vote(run, 1, 0, 1, 1);
-            run.Do("run 13");
+            run.Do("run 12");
             string winner = run.Show(3, "WinnerPanel");
             Assert.Contains("WinnerText: \"Phone-p2\"", winner);
             Assert.Contains("DiamondsText (hidden): \"1\"", run.Show(2, "DiamondsText"));
