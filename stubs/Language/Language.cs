@@ -41,8 +41,6 @@ public static class Language
         PlayerPrefs.SetString(Key, code);
     }
 
-    public static void SwitchLanguage(LanguageCode code) { SwitchLanguage(code.ToString()); }
-
     public static string Get(string key) { return Get(key, "Default"); }
 
     public static string Get(string key, string sheet)

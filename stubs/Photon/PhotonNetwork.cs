@@ -53,25 +53,32 @@ public static class PhotonNetwork
         get
         {
             if (!inRoom) return new[] { player };
-            return server.Players(client).Select(p => Refresh(PlayerFor((int)p[0]))).OrderBy(p => p.ID).ToArray();
+            return server.Players(client).Select(row => Apply(Known((int)row[0]), row)).OrderBy(p => p.ID).ToArray();
         }
     }
 
-    internal static PhotonPlayer PlayerFor(int actor)
+    static PhotonPlayer Known(int actor)
     {
         if (actor == player.ID) return player;
         if (!known.TryGetValue(actor, out PhotonPlayer p)) known[actor] = p = new PhotonPlayer(false, actor, "");
-        return Refresh(p);
+        return p;
     }
+
+    internal static PhotonPlayer PlayerFor(int actor) { return Refresh(Known(actor)); }
 
     // a player in the room reads its name and properties from the server
     internal static PhotonPlayer Refresh(PhotonPlayer p)
     {
         if (!inRoom) return p;
         object[] found = server.Players(client).FirstOrDefault(a => (int)a[0] == p.ID);
-        if (found == null) return p;
-        if (!p.IsLocal) p.NickName = (string)found[1];
-        p.props = new Hashtable((Dictionary<object, object>)found[2]);
+        return found == null ? p : Apply(p, found);
+    }
+
+    // a server row: actor number, user id, properties
+    static PhotonPlayer Apply(PhotonPlayer p, object[] row)
+    {
+        if (!p.IsLocal) p.NickName = (string)row[1];
+        p.props = new Hashtable((Dictionary<object, object>)row[2]);
         return p;
     }
 

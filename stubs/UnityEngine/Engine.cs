@@ -87,7 +87,6 @@ namespace UnityEngine
         }
 
         public static int SceneIndex(string name) { return sceneOrder.IndexOf(name); }
-        public static string SceneName(int index) { return index >= 0 && index < sceneOrder.Count ? sceneOrder[index] : ""; }
         public static bool Loading { get { return loadRequest != null; } }
 
         public static void LoadScene(string name) { loadRequest = name; }
@@ -208,7 +207,6 @@ namespace UnityEngine
         public class Routine
         {
             public IEnumerator body;
-            public string method;
             public Coroutine handle = new Coroutine();
             public float until;
             public int frame;
@@ -356,8 +354,7 @@ namespace UnityEngine
             map[source] = go;
             foreach (Component c in source.components)
             {
-                Component made = c is Transform ? go.AddComponent(c.GetType()) : go.AddComponent(c.GetType());
-                map[c] = made;
+                map[c] = go.AddComponent(c.GetType());
             }
             foreach (Transform child in source.transform.children)
                 CloneTree(child.gameObject, map).transform.SetParent(go.transform);

@@ -13,12 +13,9 @@ namespace UnityEngine
         public static int targetFrameRate = -1;
         public static bool runInBackground;
         public static string persistentDataPath = ".";
-        public static bool isPlaying = true;
         public static bool QuitRequested;
         public static string loadedLevelName { get { return Engine.ActiveScene; } }
-        public static int loadedLevel { get { return Engine.ActiveSceneIndex; } }
         public static void LoadLevel(string name) { SceneManager.LoadScene(name); }
-        public static void LoadLevel(int index) { SceneManager.LoadScene(index); }
         public static void OpenURL(string url) { Engine.Log("OpenURL " + url); }
 
         public static void Quit()
@@ -43,14 +40,12 @@ namespace UnityEngine
         public static float deltaTime = 1f / 30;
         public static float time;
         public static float timeScale = 1;
-        public static float unscaledDeltaTime { get { return deltaTime; } }
         public static int frameCount { get { return Engine.FrameCount; } }
     }
 
     public static class Debug
     {
         public static void Log(object message) { Engine.Log(message == null ? "Null" : message.ToString()); }
-        public static void LogWarning(object message) { Log(message); }
         public static void LogError(object message) { Log(message); }
         public static void LogException(Exception e) { Engine.Log(e.GetType().Name + ": " + e.Message + " " + e.StackTrace?.Split('\n').FirstOrDefault()?.Trim()); }
     }
@@ -67,12 +62,8 @@ namespace UnityEngine
     public static class Input
     {
         public static bool GetKeyDown(KeyCode key) { return Engine.keysDown.Contains(key); }
-        public static bool GetKey(KeyCode key) { return Engine.keysDown.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return false; }
         public static bool GetMouseButton(int button) { return button == 0 && Engine.mouseHeld; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && Engine.mouseUp; }
-        public static float GetAxis(string axis) { return 0; }
-        public static Vector3 mousePosition { get { return Engine.aimedUV; } }
     }
 
     // kept in a file in the device's folder
@@ -116,13 +107,6 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue = "") { return Get(key, 's') ?? defaultValue; }
         public static int GetInt(string key, int defaultValue = 0) { string v = Get(key, 'i'); return v == null ? defaultValue : int.Parse(v, CultureInfo.InvariantCulture); }
         public static float GetFloat(string key, float defaultValue = 0) { string v = Get(key, 'f'); return v == null ? defaultValue : float.Parse(v, CultureInfo.InvariantCulture); }
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
-
-        public static void DeleteKey(string key)
-        {
-            Values.Remove(key);
-            Save();
-        }
 
         public static void Save()
         {
@@ -152,24 +136,13 @@ namespace UnityEngine
 
     [AttributeUsage(AttributeTargets.Field)]
     public class SpaceAttribute : Attribute { public SpaceAttribute(float height = 8) { } }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
 }
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public string name;
-        public int buildIndex;
-    }
-
     public static class SceneManager
     {
         public static void LoadScene(string name) { Engine.LoadScene(name); }
-        public static void LoadScene(int index) { Engine.LoadScene(Engine.SceneName(index)); }
-        public static Scene GetActiveScene() { return new Scene { name = Engine.ActiveScene, buildIndex = Engine.ActiveSceneIndex }; }
     }
 }
 
@@ -182,20 +155,11 @@ namespace UnityEngine.EventSystems
 
 namespace UnityEngine.Events
 {
-    public class UnityEvent
-    {
-        readonly List<Action> listeners = new List<Action>();
-        public void AddListener(Action a) { listeners.Add(a); }
-        public void RemoveAllListeners() { listeners.Clear(); }
-        public void Invoke() { foreach (Action a in listeners.ToList()) a(); }
-    }
-
     public class UnityEvent<T>
     {
         readonly List<Action<T>> listeners = new List<Action<T>>();
         public void AddListener(Action<T> a) { listeners.Add(a); }
         public void RemoveListener(Action<T> a) { listeners.Remove(a); }
-        public void RemoveAllListeners() { listeners.Clear(); }
         public void Invoke(T value) { foreach (Action<T> a in listeners.ToList()) a(value); }
     }
 }

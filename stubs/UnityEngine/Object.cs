@@ -53,10 +53,6 @@ namespace UnityEngine
             return Engine.objects.ToList().SelectMany(g => g.components).OfType<T>().ToArray();
         }
 
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            return Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().FirstOrDefault();
-        }
     }
 
     public sealed class GameObject : Object
@@ -82,7 +78,6 @@ namespace UnityEngine
         public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return active; } }
         public bool activeInHierarchy { get { return !destroyed && !asset && active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
-        public bool isStatic { get; set; }
 
         public void SetActive(bool value)
         {
@@ -149,22 +144,11 @@ namespace UnityEngine
 
         public bool CompareTag(string t) { return tag == t; }
 
-        public void SendMessage(string method, object value = null)
-        {
-            foreach (MonoBehaviour m in components.OfType<MonoBehaviour>().ToList()) Engine.Message(m, method, value);
-        }
-
         public static GameObject[] FindGameObjectsWithTag(string tag)
         {
             return Engine.objects.Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
         }
 
-        public static GameObject FindWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-
-        public static GameObject Find(string name)
-        {
-            return Engine.objects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
-        }
 
         internal void DestroyNow()
         {
@@ -192,7 +176,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
         public bool CompareTag(string t) { return gameObject.CompareTag(t); }
-        public void SendMessage(string method, object value = null) { gameObject.SendMessage(method, value); }
     }
 
     public class Transform : Component, IEnumerable
@@ -201,16 +184,12 @@ namespace UnityEngine
         Transform parentT;
         public Vector3 position;
         public Quaternion rotation = Quaternion.identity;
-        public Vector3 localScale = new Vector3(1, 1, 1);
 
         public Transform parent { get { return parentT; } set { SetParent(value); } }
         public Transform root { get { return parentT == null ? this : parentT.root; } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int i) { return children[i]; }
-        public Vector3 localPosition { get { return position; } set { position = value; } }
-        public Quaternion localRotation { get { return rotation; } set { rotation = value; } }
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-        public Vector3 localEulerAngles { get { return eulerAngles; } set { eulerAngles = value; } }
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
         public void SetParent(Transform p, bool worldPositionStays = true)
@@ -233,18 +212,10 @@ namespace UnityEngine
             return this == p || (parentT != null && parentT.IsChildOf(p));
         }
 
-        public void SetAsLastSibling()
-        {
-            if (parentT == null) return;
-            parentT.children.Remove(this);
-            parentT.children.Add(this);
-        }
-
         internal void CopyFrom(Transform t)
         {
             position = t.position;
             rotation = t.rotation;
-            localScale = t.localScale;
             parentT = t.parentT;
             if (parentT != null) parentT.children[parentT.children.IndexOf(t)] = this;
             children = t.children;
@@ -253,8 +224,6 @@ namespace UnityEngine
 
     public class RectTransform : Transform
     {
-        public Vector2 sizeDelta;
-        public Vector2 anchoredPosition;
     }
 
     public class Behaviour : Component
@@ -289,18 +258,10 @@ namespace UnityEngine
             return m == null ? null : StartCoroutine((IEnumerator)m.Invoke(this, null));
         }
 
-        public void StopCoroutine(string method) { routines.RemoveAll(r => r.method == method); }
-        public void StopCoroutine(Coroutine c) { routines.RemoveAll(r => r.handle == c); }
-        public void StopCoroutine(IEnumerator e) { routines.RemoveAll(r => r.body == e); }
-        public void StopAllCoroutines() { routines.Clear(); }
-
         public void Invoke(string method, float time) { invokes.Add(new Engine.Invocation { method = method, at = Time.time + time, rate = -1 }); }
         public void InvokeRepeating(string method, float time, float rate) { invokes.Add(new Engine.Invocation { method = method, at = Time.time + time, rate = rate }); }
         public void CancelInvoke() { invokes.Clear(); }
         public void CancelInvoke(string method) { invokes.RemoveAll(i => i.method == method); }
-        public bool IsInvoking(string method) { return invokes.Any(i => i.method == method); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class Coroutine : YieldInstruction

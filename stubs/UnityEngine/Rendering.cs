@@ -50,13 +50,6 @@ namespace UnityEngine
             pixels[Index(x, y)] = c;
         }
 
-        public Color[] GetPixels() { return (Color[])pixels.Clone(); }
-
-        public void SetPixels(Color[] colors)
-        {
-            for (int i = 0; i < pixels.Length && i < colors.Length; i++) SetPixel(i % width, i / width, colors[i]);
-        }
-
         public Color32[] GetPixels32() { return Array.ConvertAll(pixels, c => (Color32)c); }
 
         public void SetPixels32(Color32[] colors)
@@ -65,7 +58,6 @@ namespace UnityEngine
         }
 
         public void Apply() { }
-        public void Apply(bool updateMipmaps) { }
 
         public void Resize(int w, int h)
         {
@@ -120,9 +112,8 @@ namespace UnityEngine
     public class Material : Object
     {
         public Texture mainTexture;
-        public Color color = Color.white;
         public Material() { }
-        public Material(Material source) { mainTexture = source.mainTexture; color = source.color; name = source.name; }
+        public Material(Material source) { mainTexture = source.mainTexture; name = source.name; }
     }
 
     public class Renderer : Component
@@ -147,12 +138,8 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public Color backgroundColor;
-        public float fieldOfView = 60;
-
-        public static Camera main { get { GameObject go = GameObject.FindWithTag("MainCamera"); return go == null ? null : go.GetComponent<Camera>(); } }
 
         public Ray ViewportPointToRay(Vector3 point) { return new Ray(transform.position, point); }
-        public Ray ScreenPointToRay(Vector3 point) { return new Ray(transform.position, point); }
     }
 
     public class Collider : Component
@@ -162,10 +149,6 @@ namespace UnityEngine
     }
 
     public class MeshCollider : Collider
-    {
-    }
-
-    public class BoxCollider : Collider
     {
     }
 
@@ -188,14 +171,9 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-        readonly Dictionary<string, float> floats = new Dictionary<string, float>();
 
         public void SetBool(string name, bool value) { bools[name] = value; }
         public bool GetBool(string name) { return bools.TryGetValue(name, out bool v) && v; }
-        public void SetFloat(string name, float value) { floats[name] = value; }
-        public float GetFloat(string name) { return floats.TryGetValue(name, out float v) ? v : 0; }
-        public void SetTrigger(string name) { bools[name] = true; }
-        public void Play(string state) { }
     }
 
     public class AudioClip : Object
@@ -208,28 +186,15 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1;
         public bool loop;
-        public bool isPlaying { get; private set; }
 
         public void Play()
         {
-            isPlaying = clip != null;
             if (clip != null) Engine.Log("play " + clip.name + " (" + name + ", volume " + volume.ToString("0.##") + ")");
         }
-
-        public void Stop() { isPlaying = false; }
 
         public void PlayOneShot(AudioClip c, float scale = 1)
         {
             if (c != null) Engine.Log("play " + c.name + " (" + name + ", volume " + (volume * scale).ToString("0.##") + ")");
         }
-
-        public static void PlayClipAtPoint(AudioClip c, Vector3 position, float volume = 1)
-        {
-            if (c != null) Engine.Log("play " + c.name + " (volume " + volume.ToString("0.##") + ")");
-        }
-    }
-
-    public class AudioListener : Behaviour
-    {
     }
 }

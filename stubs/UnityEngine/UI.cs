@@ -36,12 +36,6 @@ namespace UnityEngine.UI
     public class Image : Graphic
     {
         public Sprite sprite;
-        public float fillAmount = 1;
-    }
-
-    public class RawImage : Graphic
-    {
-        public Texture texture;
     }
 
     public class Selectable : Behaviour
@@ -51,7 +45,6 @@ namespace UnityEngine.UI
 
     public class Button : Selectable
     {
-        public UnityEvent onClick = new UnityEvent();
     }
 
     public class InputField : Selectable
@@ -60,7 +53,6 @@ namespace UnityEngine.UI
         [SerializeField] Graphic placeholderGraphic;
         public UnityEvent<string> onEndEdit = new UnityEvent<string>();
         public UnityEvent<string> onValueChanged = new UnityEvent<string>();
-        public bool isFocused { get; private set; }
 
         public string text
         {
@@ -88,14 +80,14 @@ namespace UnityEngine.UI
             set { placeholderGraphic = value; }
         }
 
-        public void ActivateInputField() { isFocused = true; }
-        public void DeactivateInputField() { isFocused = false; }
+        // the field takes what the device types, focused or not
+        public void ActivateInputField() { }
+        public void DeactivateInputField() { }
 
         // what a player does: types the text, then leaves the field
         public void Type(string typed)
         {
             text = typed;
-            isFocused = false;
             onEndEdit.Invoke(value);
         }
     }
@@ -124,8 +116,6 @@ namespace UnityEngine.UI
         public class OptionData
         {
             public string text;
-            public Sprite image;
-            public OptionData() { }
             public OptionData(string text) { this.text = text; }
         }
 

@@ -34,8 +34,6 @@ public static class ZPlayerPrefs
         }
     }
 
-    public static bool HasKey(string name) { return PlayerPrefs.HasKey(Encrypt(name)); }
-
     public static void SetString(string name, string value) { PlayerPrefs.SetString(Encrypt(name), Encrypt(value)); }
 
     public static string GetString(string name, string defaultValue = "")
@@ -50,15 +48,6 @@ public static class ZPlayerPrefs
     {
         return int.TryParse(GetString(name, null), out int v) ? v : defaultValue;
     }
-
-    public static void SetFloat(string name, float value) { SetString(name, value.ToString("R", System.Globalization.CultureInfo.InvariantCulture)); }
-
-    public static float GetFloat(string name, float defaultValue = 0)
-    {
-        return float.TryParse(GetString(name, null), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float v) ? v : defaultValue;
-    }
-
-    public static void DeleteKey(string name) { PlayerPrefs.DeleteKey(Encrypt(name)); }
 
     public static void Save() { PlayerPrefs.Save(); }
 }
