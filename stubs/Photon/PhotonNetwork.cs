@@ -37,7 +37,6 @@ public static class PhotonNetwork
     }
 
     public static bool connected { get { return client != 0 && connectedFlag; } }
-    public static bool connectedAndReady { get { return connected; } }
     public static bool insideLobby { get { return connected && lobbyFlag; } }
     public static bool inRoom { get { return connected && roomFlag; } }
     public static Room room { get { return inRoom ? currentRoom : null; } }
@@ -187,7 +186,6 @@ public static class PhotonNetwork
             {
                 views[i].viewID = ids[i];
                 views[i].ownerId = (int)m[1];
-                views[i].prefabName = (string)m[2];
             }
         });
     }

@@ -66,7 +66,6 @@ public class TypedLobby
 public class RoomOptions
 {
     public bool IsVisible = true;
-    public bool IsOpen = true;
     public byte MaxPlayers;
     public bool PublishUserId;
     public string[] CustomRoomPropertiesForLobby = new string[0];
@@ -111,14 +110,11 @@ public class Room : RoomInfo
         get { return PhotonNetwork.Server == null ? false : (bool)Current[4]; }
         set { if (PhotonNetwork.Server != null) PhotonNetwork.Server.SetRoomOpen(PhotonNetwork.client, IsOpen, value); }
     }
-
-    public new int PlayerCount { get { return PhotonNetwork.playerList.Length; } }
 }
 
 public class FriendInfo
 {
     public string Name { get; internal set; }
-    public string UserId { get { return Name; } }
     public bool IsOnline { get; internal set; }
     public string Room { get; internal set; }
     public bool IsInRoom { get { return IsOnline && !string.IsNullOrEmpty(Room); } }
@@ -149,7 +145,6 @@ public class PhotonPlayer
         }
     }
 
-    public string UserId { get { return nickName; } }
     public bool IsMasterClient { get { return PhotonNetwork.masterClient == this; } }
 
     public ExitGames.Client.Photon.Hashtable CustomProperties { get { return PhotonNetwork.Refresh(this).props; } }
@@ -168,7 +163,6 @@ public class PhotonView : UnityEngine.MonoBehaviour
 {
     public int viewID;
     public int ownerId;
-    public string prefabName = "";
 
     public bool isSceneView { get { return ownerId == 0; } }
     public bool isMine { get { return isSceneView ? !PhotonNetwork.inRoom || PhotonNetwork.isMasterClient : ownerId == PhotonNetwork.player.ID; } }

@@ -12,7 +12,6 @@ namespace PhotonServer
             public int Id;
             public string UserId = "";
             public int Region;
-            public bool InLobby;
             public Room Room;
             public int Actor;
             public Dictionary<object, object> Props = new Dictionary<object, object>();
@@ -70,8 +69,6 @@ namespace PhotonServer
             clients.Remove(client);
         }
 
-        public bool IsConnected(int client) { return clients.ContainsKey(client); }
-
         public void SetUserId(int client, string userId)
         {
             if (clients.TryGetValue(client, out Client c)) c.UserId = userId ?? "";
@@ -81,9 +78,7 @@ namespace PhotonServer
 
         public void JoinLobby(int client)
         {
-            Client c = clients[client];
-            c.InLobby = true;
-            Send(c, "OnJoinedLobby");
+            Send(clients[client], "OnJoinedLobby");
         }
 
         // the rooms a lobby lists: visible ones of the region, with their lobby properties
@@ -142,7 +137,6 @@ namespace PhotonServer
 
         void Join(Client c, Room room)
         {
-            c.InLobby = false;
             c.Room = room;
             c.Actor = room.NextActor++;
             if (room.Actors.Count == 0) room.Master = c.Actor;
