@@ -49,6 +49,13 @@ public class Runtime
                     if (t[1] == "none") Engine.Aim(null, 0, 0);
                     else Engine.Aim(Find(t[1]), Number(t[2]), Number(t[3]));
                     return "";
+                case "click":
+                    {
+                        Button button = Find(t[1])?.GetComponentInChildren<Button>();
+                        if (button == null) return "no button " + t[1] + "\n";
+                        button.onClick.Invoke();
+                        return "";
+                    }
                 case "press": Engine.Press(); return "";
                 case "release": Engine.Release(); return "";
                 case "show": return Show(t.Skip(1).ToArray());
@@ -67,11 +74,11 @@ public class Runtime
 
     static IEnumerable<GameObject> All() { return Object.FindObjectsOfType<Transform>().Select(x => x.gameObject); }
 
-    // an object by its name, else the one whose text starts with it; active ones first
+    // an object by its name, else the one whose own text or a direct child's starts with it; active ones first
     static GameObject Find(string name)
     {
         return All().OrderBy(g => g.activeInHierarchy ? 0 : 1).FirstOrDefault(g => g.name == name)
-            ?? All().OrderBy(g => g.activeInHierarchy ? 0 : 1).FirstOrDefault(g => g.GetComponentsInChildren<Text>().Any(x => x.text.StartsWith(name)));
+            ?? All().OrderBy(g => g.activeInHierarchy ? 0 : 1).FirstOrDefault(g => g.GetComponentsInChildren<Text>().Any(x => (x.gameObject == g || x.transform.parent == g.transform) && x.text.StartsWith(name)));
     }
 
     static Type TypeNamed(string name)
@@ -182,7 +189,7 @@ public class Runtime
         Image image = go.GetComponent<Image>();
         if (image != null && image.enabled && image.sprite != null) parts.Add("(" + image.sprite.name + ")");
         Player player = go.GetComponent<Player>();
-        if (player != null && player.photonView.isMine) parts.Add("(look " + player.mouseLook.XSensitivity.ToString("0.##", CultureInfo.InvariantCulture) + ")");
+        if (player != null && player.photonView != null && player.photonView.isMine) parts.Add("(look " + player.mouseLook.XSensitivity.ToString("0.##", CultureInfo.InvariantCulture) + ")");
         Renderer r = go.GetComponent<Renderer>();
         if (r != null && r.enabled && r.material.mainTexture is Texture2D tex) parts.Add(Picture(tex));
         return parts.Count == 0 ? null : string.Join(" ", parts);

@@ -148,6 +148,16 @@ public static class Scenes
         Place(gm, game, "!UIControll");
         Place(gm, Place(gm, game, "!TutorialPanel"), "tSelectPen", "tForStartPaint", "tSelectErase", "tForStartErase", "tSelectBox", "tForStartBox", "tUndo", "tFinishTutor", "tSkip");
         Place(fm, game, "!RIList");
+        gm.tErrorName.text = "This name is already taken";
+        Button skip = gm.tSkip.gameObject.AddComponent<Button>();
+        skip.onClick.AddListener(() =>
+        {
+            gm.TutorialPanel.gameObject.SetActive(false);
+            gm.PlayerTutor.SetActive(false);
+            gm.CamMenu.SetActive(true);
+            gm.PlayerMenu.SetActive(true);
+            gm.BTtoMain();
+        });
         gm.helpIvent = new[] { Obj("Help1", game, false), Obj("Help2", game, false) };
 
         gm.Volume.onValueChanged.AddListener(gm.SetMasterVolume);

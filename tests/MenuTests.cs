@@ -10,7 +10,11 @@ public class MenuTests
             string first = run.Show(1);
             Assert.Contains("NamePanel", first);
             Assert.Contains("tutorName: [Phone-p1]", first);
-            run.Do("p1 type tutorName Ann", "run 0.2");
+            run.Do("p1 type tutorName Ann", "run 0.2", "p1 click SKIP", "run 0.1");
+            string skipped = run.Show(1);
+            Assert.DoesNotContain("TutorialPanel", skipped);
+            Assert.Contains("MenuPanel", skipped);
+            Assert.Contains("playerMenu: picture Classic", skipped);
             run.Devices.Start(1);
             string menu = run.Show(1);
             Assert.DoesNotContain("NamePanel", menu);

@@ -90,6 +90,21 @@ public class PainterTests
     }
 
     [Fact]
+    public void JoinerSeesTheThemeAndGetsAFreePlaneAfterTheMasterLeaves()
+    {
+        using (Run run = new Run(5))
+        {
+            for (int i = 1; i <= 4; i++) run.Do("p" + i + " call GameManager.BTPlay", "run 1");
+            run.Do("run 2", "p1 call GameManager.BTEsc", "run 2", "p5 call GameManager.BTPlay", "run 25");
+            string theme = Regex.Match(run.Show(2, "Theme"), "Theme: \"\\w+\"").Value;
+            Assert.NotEqual("", theme);
+            Assert.Contains(theme, run.Show(5, "Theme"));
+            string planes = run.Show(5, "Plane0", "Plane1", "Plane2", "Plane3");
+            for (int i = 2; i <= 5; i++) Assert.Contains("Name: \"Phone-p" + i + "\"", planes);
+        }
+    }
+
+    [Fact]
     public void JoinDuringTheCountdownStartsItAgain()
     {
         using (Run run = QuickRoom(5))

@@ -94,12 +94,13 @@ public class RoomTests
     [Fact]
     public void ListItemJoinsTheRoomInItsMode()
     {
-        using (Run run = Lobby(2))
+        using (Run run = Lobby(3))
         {
-            Create(run, 1, "Guess", 1);
-            run.Do("p2 call GameManager.BTRefresh", "p2 call GUESS/RoomJoiner.Join", "run 2");
-            Assert.Contains("== p2 Croc ==", run.Show(2));
-            Assert.Contains("roomPlayersHeader: \"Players 2/12\"", run.Show(1, "roomInfo"));
+            Create(run, 1, "Art");
+            Create(run, 2, "Guess", 1);
+            run.Do("p3 call GameManager.BTRefresh", "p3 call GUESS/RoomJoiner.Join", "run 2");
+            Assert.Contains("== p3 Croc ==", run.Show(3));
+            Assert.Contains("roomPlayersHeader: \"Players 2/12\"", run.Show(2, "roomInfo"));
         }
     }
 
@@ -151,6 +152,18 @@ public class RoomTests
             string game = run.Show(2, "GamePanel");
             Assert.Contains("roomPlayersHeader: \"Players 1/12\"", game);
             Assert.Contains("Label: \"New theme (T)\"", game);
+        }
+    }
+
+    [Fact]
+    public void QuitterLeavesTheRoomAndTheOnlineCount()
+    {
+        using (Run run = Lobby(3))
+        {
+            Create(run, 1, "Art");
+            run.Do("p2 type serverNameFind art", "p2 call GameManager.BTFind", "run 2", "p2 call GameManager.BTExit", "run 1", "p3 call GameManager.BTRefresh");
+            Assert.Contains("roomPlayersHeader: \"Players 1/12\"", run.Show(1, "roomInfo"));
+            Assert.Contains("online: \"online: 2\"", run.Show(3, "online"));
         }
     }
 }

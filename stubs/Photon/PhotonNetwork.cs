@@ -32,6 +32,7 @@ public static class PhotonNetwork
         {
             server = value;
             Engine.BeforeUpdate += Dispatch;
+            Application.quitting += Disconnect;
             Engine.SceneLoaded += () => { if (loadingLevel) { loadingLevel = false; isMessageQueueRunning = true; } };
         }
     }

@@ -160,8 +160,8 @@ namespace PhotonServer
                 rooms.Remove(room);
                 return;
             }
-            foreach (Client other in room.Actors) Send(other, "OnPhotonPlayerDisconnected", left);
             if (room.Master == left) SetMaster(room, room.Actors.Min(a => a.Actor));
+            foreach (Client other in room.Actors) Send(other, "OnPhotonPlayerDisconnected", left);
         }
 
         void SetMaster(Room room, int actor)

@@ -112,9 +112,9 @@ namespace UnityEngine
             mouseUp = releasePending;
             releasePending = false;
 
-            BeforeUpdate?.Invoke();
             foreach (MonoBehaviour m in Behaviours())
                 if (!m.started && m.isActiveAndEnabled) { m.started = true; Message(m, "Start"); }
+            BeforeUpdate?.Invoke();
             foreach (MonoBehaviour m in Behaviours()) if (m.started && m.isActiveAndEnabled) Message(m, "Update");
             foreach (MonoBehaviour m in Behaviours()) if (m.isActiveAndEnabled) Message(m, "LateUpdate");
             foreach (MonoBehaviour m in Behaviours()) RunRoutines(m, false);

@@ -14,6 +14,7 @@ namespace UnityEngine
         public static bool runInBackground;
         public static string persistentDataPath = ".";
         public static bool QuitRequested;
+        public static event Action quitting;
         public static string loadedLevelName { get { return Engine.ActiveScene; } }
         public static void LoadLevel(string name) { SceneManager.LoadScene(name); }
         public static void OpenURL(string url) { Engine.Log("OpenURL " + url); }
@@ -22,6 +23,7 @@ namespace UnityEngine
         {
             Engine.Log("Quit");
             QuitRequested = true;
+            quitting?.Invoke();
         }
     }
 
@@ -155,6 +157,13 @@ namespace UnityEngine.EventSystems
 
 namespace UnityEngine.Events
 {
+    public class UnityEvent
+    {
+        readonly List<Action> listeners = new List<Action>();
+        public void AddListener(Action a) { listeners.Add(a); }
+        public void Invoke() { foreach (Action a in listeners.ToList()) a(); }
+    }
+
     public class UnityEvent<T>
     {
         readonly List<Action<T>> listeners = new List<Action<T>>();

@@ -45,6 +45,7 @@ namespace UnityEngine.UI
 
     public class Button : Selectable
     {
+        public UnityEvent onClick = new UnityEvent();
     }
 
     public class InputField : Selectable
@@ -108,7 +109,7 @@ namespace UnityEngine.UI
             }
         }
 
-        public void OnSubmit(BaseEventData eventData) { isOn = !isOn; }
+        public void OnSubmit(BaseEventData eventData) { if (isActiveAndEnabled && interactable) isOn = !isOn; }
     }
 
     public class Dropdown : Selectable
