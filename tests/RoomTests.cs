@@ -62,7 +62,7 @@ public class RoomTests
             Assert.Matches(@"roomName: ""\(\d\d:\d\d\) DEV2 \(Public\) 1/12""", run.Show(2, "roomInfo"));
             run.Do("p3 type PlayerName Dev2");
             Create(run, 3, "Art", 1);
-            Assert.Contains("errorName\n", run.Show(3, "errorName"));
+            Assert.Contains("errorName\n  tErrorName: \"This name is already taken\"", run.Show(3, "errorName"));
         }
     }
 
