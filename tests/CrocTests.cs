@@ -40,6 +40,8 @@ public class CrocTests
             Assert.Contains("DiamondsText (hidden): \"1\"", run.Show(3, "DiamondsText"));
             Assert.Contains("scoreFinal: \"+10\"", run.Show(3, "ScoreFinalPanel"));
             Assert.Contains("ad: interstitial would show", run.Show(2));
+            run.Devices.Start(3);
+            Assert.Contains("scoreText (hidden): \"10\"", run.Show(3, "scoreText"));      // behind the name panel of a first start
         }
     }
 
@@ -59,7 +61,7 @@ public class CrocTests
     }
 
     [Fact]
-    public void TimeOutShowsTheWordAndHandsTheDrawingOn()
+    public void TimeOutShowsTheWordAndHandsTheDrawingOnAndTheWordWinsNothing()
     {
         using (Run run = CrocRound(out string word))
         {
@@ -69,6 +71,10 @@ public class CrocTests
             run.Do("run 11");
             Assert.Contains("BtSelect1", run.Show(2, "PanelSelectThm"));
             Assert.DoesNotContain("DiamondFinalPanel\n", run.Show(2, "DiamondFinalPanel"));
+            run.Do("run 197");
+            string shown = Regex.Match(run.Show(3, "PanelNobody"), "The word was: (.*)\"").Groups[1].Value;
+            Say(run, 3, shown);
+            Assert.DoesNotContain("Winner: ", run.Show(3, "PanelWinner"));
         }
     }
 

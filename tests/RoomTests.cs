@@ -69,13 +69,14 @@ public class RoomTests
     [Fact]
     public void PrivateRoomIsNotListedButIsFoundByName()
     {
-        using (Run run = Lobby(2))
+        using (Run run = Lobby(3))
         {
-            Create(run, 1, "Hidden", 0, false);
+            Create(run, 1, "Hidden", 1, false);
             run.Do("p2 call GameManager.BTRefresh");
             Assert.DoesNotContain("HIDDEN", run.Show(2, "LobbyPanel"));
-            run.Do("p2 type serverNameFind  hidden ", "p2 call GameManager.BTFind", "run 2");
+            run.Do("p2 type serverNameFind  hidden ", "p2 call GameManager.BTFind", "run 2", "p3 call GameManager.BTRefresh");
             Assert.Contains("roomName: \"HIDDEN (Private) 2/12\"", run.Show(2, "roomInfo"));
+            Assert.DoesNotContain("HIDDEN", run.Show(3, "LobbyPanel"));
         }
     }
 

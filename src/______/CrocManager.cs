@@ -51,6 +51,7 @@ public class CrocManager : Photon.MonoBehaviour
 			GameManager.singleton.painterChat.SetActive(true);
 			GameManager.singleton.ThmPanel.SetActive(false);
 			GameManager.singleton.gVisible.gameObject.SetActive(false);
+			GameManager.singleton.gVisible.isOn = GameManager.singleton.cVisible.isOn;
 			GameManager.singleton.PanelNobody.SetActive(false);
 			GameManager.singleton.PanelWinner.SetActive(false);
 			LIKEPANEL.SetActive(false);

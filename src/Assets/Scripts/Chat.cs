@@ -79,6 +79,10 @@ public class Chat : Photon.MonoBehaviour
         if (actor == PhotonNetwork.player.ID)
         {
             localCrocPoints += 10;
+            int score = ZPlayerPrefs.GetInt("score", 0, true) + 10;      // saved where the guesser is paid
+            ZPlayerPrefs.SetInt("score", score);
+            ZPlayerPrefs.Save();
+            GameManager.singleton.scoreText.text = score.ToString();
             CrocManager.singleton.showScore = true;     // points shown when the next round opens
         }
         CrocManager.singleton.Wins();
@@ -93,6 +97,7 @@ public class Chat : Photon.MonoBehaviour
     [PunRPC]
     void SystemLine(int word)
     {
+        readyWin = false;       // the word is shown: the round is over
         Messages.text += Language.Get("CINFO") + ": " + Language.Get("CR" + word, "CRC") + "\n";
     }
 }
