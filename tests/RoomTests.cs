@@ -1,3 +1,5 @@
+using System;
+using System.Threading;
 using Xunit;
 
 public class RoomTests
@@ -58,6 +60,9 @@ public class RoomTests
         {
             Create(run, 1, "Art");
             Assert.Contains("roomName: \"ART (Public) 1/12\"", run.Show(1, "roomInfo"));
+            // the retried names carry the minute: start them in a fresh one when this one is nearly over
+            DateTime now = DateTime.Now;
+            if (now.Second >= 50) Thread.Sleep(TimeSpan.FromSeconds(60 - now.Second) - TimeSpan.FromMilliseconds(now.Millisecond));
             Create(run, 2, "art");
             Assert.Matches(@"roomName: ""\(\d\d:\d\d\) DEV2 \(Public\) 1/12""", run.Show(2, "roomInfo"));
             run.Do("p3 type PlayerName Dev2");
@@ -76,6 +81,7 @@ public class RoomTests
             Assert.DoesNotContain("HIDDEN", run.Show(2, "LobbyPanel"));
             run.Do("p2 type serverNameFind  hidden ", "p2 call GameManager.BTFind", "run 2", "p3 call GameManager.BTRefresh");
             Assert.Contains("roomName: \"HIDDEN (Private) 2/12\"", run.Show(2, "roomInfo"));
+            Assert.Contains("== p2 Croc ==", run.Show(2));
             Assert.DoesNotContain("HIDDEN", run.Show(3, "LobbyPanel"));
         }
     }

@@ -1436,6 +1436,7 @@ public class GameManager : Photon.PunBehaviour
     public override void OnJoinedRoom()
     {
         SetCustomProperties(PhotonNetwork.player, PhotonNetwork.playerList.Length - 1); // set player custom properties
+        ChangeMode((int)PhotonNetwork.room.CustomProperties["t"]);      // mode of the joined room (a room found by name)
         if ((int)gameType == (int)typeGame.PAINTER)     // if GameType is Paint
         {
             PhotonNetwork.LoadLevel("Game");        // sync level Game
