@@ -46,7 +46,7 @@ public class FriendTests
             string list = run.Show(1, "FriendList");
             Assert.Contains("LogText: \"Already has added this friend.\"", list);
             Assert.Single(System.Text.RegularExpressions.Regex.Matches(list, "FriendName: \"Zed\""));
-            Assert.Contains("FriendsCountText: \"0/2\"", list);
+            Assert.Contains("FriendsCountText: \"0/1\"", list);
         }
     }
 
@@ -59,6 +59,9 @@ public class FriendTests
             Add(run, "Phone-p2");
             string list = run.Show(1, "PanelList");
             Assert.True(list.IndexOf("Phone-p2") < list.IndexOf("Ghost"));
+            run.Do("p1 call FriendManager.ChangeOnlineFirst");
+            list = run.Show(1, "PanelList");
+            Assert.True(list.IndexOf("Ghost") >= 0 && list.IndexOf("Ghost") < list.IndexOf("Phone-p2"));
             run.Devices.Start(1);
             run.Do("p1 call GameManager.BTLobby", "run 2", "p1 call FriendManager.BTOpenF");
             list = run.Show(1, "PanelList");

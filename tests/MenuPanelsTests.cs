@@ -22,6 +22,11 @@ public class MenuPanelsTests
     {
         using (Run run = new Run(1))
         {
+            run.Do("p1 call GameManager.BTGallery", "run 0.1", "p1 call GameManager.NextPics", "p1 call GameManager.PreviousPics", "p1 call GameManager.BTTrash");
+            string empty = run.Show(1, "GalleryPlane", "DeleteImagePanel");
+            Assert.DoesNotContain("Exception", empty);
+            Assert.Contains("DeleteImagePanel (hidden)", empty);
+            run.Do("p1 call GameManager.BTBackFromGallery");
             Screenshot(run, "scr-1-3-2026-12-01_10-00-00.png");
             Screenshot(run, "scr-2-0-2026-12-02_10-00-00.png");
             run.Do("p1 call GameManager.BTGallery", "run 0.1");

@@ -16,6 +16,7 @@ public class GameManager : Photon.PunBehaviour
     public typeGame gameType;
 
     bool isCreating;    // local variable for checking status (new room status)
+    bool isRetrying;    // quick play's room name already retried with the time
 
     public string srN;
 
@@ -598,6 +599,7 @@ public class GameManager : Photon.PunBehaviour
     //method next gallery photo next
     public void NextPics()
     {
+        if (screens.Length == 0) return;       // no pictures to move through
         picsIndex = (picsIndex + 1) % screens.Length;  // move forward
         UpdatePic(picsIndex);       //new image output
     }
@@ -605,6 +607,7 @@ public class GameManager : Photon.PunBehaviour
     //method next gallery photo back
     public void PreviousPics()
     {
+        if (screens.Length == 0) return;       // no pictures to move through
         picsIndex--;                //move backward
         if (picsIndex < 0)          // if it's last elemet - return 
         {
@@ -616,6 +619,11 @@ public class GameManager : Photon.PunBehaviour
     //mode about changing photo
     void UpdatePic(int id)
     {
+        if (screens.Length == 0)        // no pictures saved yet
+        {
+            PanelGallery.material.mainTexture = trash;      // show default write image
+            return;
+        }
         picsIndex = id;                                         //New image
         string tx = screens[picsIndex].Name;                   //picture name (with theme word)
         string th = tx.Split('-')[1].Trim();                    //word that get theme info for locilazing name
@@ -777,11 +785,14 @@ public class GameManager : Photon.PunBehaviour
             regL2.enabled = false;      // hide good icon
             BTRegistration.interactable = false;        // lock button
             tPas1.text = string.Empty;      // clear pass
+            password1 = null;       // nothing to confirm
 
         }
     }
     public void OnEndPas2(string pass2)// CONFIRM password
     {
+        pass2 = pass2.Trim('*', ' ', '\'');       // the same bad symbols as the new password
+        pass2 = pass2.Substring(0, Mathf.Min(13, pass2.Length));     // and the same max 13
         if (password1 == pass2)     // if pass confirmed
         {
             regD3.enabled = false;      // not show error icon
@@ -897,7 +908,7 @@ public class GameManager : Photon.PunBehaviour
 
     public void BTTrash()       //Delete photo button ON  
     {
-        if (screenD.ContainsKey(screens[picsIndex].ToString()))     // if have a files
+        if (picsIndex < screens.Length && screenD.ContainsKey(screens[picsIndex].ToString()))     // if have a files
         {
             DeleteImagePanel.gameObject.SetActive(true);        // show delete window
         }
@@ -921,6 +932,7 @@ public class GameManager : Photon.PunBehaviour
         {
             screenD.Add(item.ToString(), File.ReadAllBytes(item.ToString()));    // files encode to byte
         }
+        if (picsIndex >= screens.Length) picsIndex = 0;     // the last one was deleted: back to the first
 
         PanelGallery.material.mainTexture = trash;      // show default write image
         ThemeGallery.text = string.Empty;       //clear theme text
@@ -1217,6 +1229,7 @@ public class GameManager : Photon.PunBehaviour
             options.CustomRoomProperties = new Hashtable() { { "t", 1 } };      // send info in Hashtable
         }
 
+        isRetrying = false;     // a new name to try
         PhotonNetwork.CreateRoom(PhotonNetwork.player.NickName.ToUpper(), options, null);        //first Connect{create}
         Theme.color = Color.green;      // theme text color for our own room
         ServerBTChangeTHM.SetActive(true);      // button start active
@@ -1225,8 +1238,9 @@ public class GameManager : Photon.PunBehaviour
     }
     public override void OnPhotonCreateRoomFailed(object[] codeAndMsg)  // {INT,STRING}
     {
-        if (isConnecting)       // if we use resconnect button
+        if (isConnecting && !isRetrying)       // if we use resconnect button
         {
+            isRetrying = true;      // once: a taken retry name shows errorName
             RoomOptions options2 = new RoomOptions(); // if room connected True
             options2.IsVisible = true;      //room public
             options2.MaxPlayers = maxPlayersPerRoom;        //room capacity
@@ -1419,7 +1433,7 @@ public class GameManager : Photon.PunBehaviour
             MinPlayerInfoPanel.SetActive(false);        // hide Mini player info
             roomInfo.SetActive(false);      // can't see room info panel
             gVisible.gameObject.SetActive(false);           //can't see public/private in Game Lobby
-            PlayerName.text = nick;     // for convert this if it was empty string
+            PlayerName.text = PhotonNetwork.player.NickName;     // for convert this if it was empty string
             ChangeTo(GamePanel);        // go to game panel 
             CamMenu.SetActive(false);       // camera menu (default state) notlook
             PlayerMenu.SetActive(false);        // player menu (default state) notlook
@@ -1916,6 +1930,17 @@ public class GameManager : Photon.PunBehaviour
         tTouchSpeed.text = Language.Get("TOUCHSPEED");
         tDeleteImage.text = Language.Get("DELETEIMAGE");
         tMyGallery.text = Language.Get("MYGALLERY");
+        tSelectColor.text = Language.Get("SELECTCOLOR");
+        tSelectPen.text = Language.Get("SELECTPEN");
+        tForStartPaint.text = Language.Get("STARTPEN");
+        tSelectErase.text = Language.Get("SELECTERASE");
+        tForStartErase.text = Language.Get("STARTERASE");
+        tSelectBox.text = Language.Get("SELECTBOX");
+        tForStartBox.text = Language.Get("STARTBOX");
+        tUndo.text = Language.Get("UNDO");
+        tFinishTutor.text = Language.Get("FINALTUTOR");
+        tSkip.text = Language.Get("SKIPTUT");
+        tUname.text = Language.Get("UNAMETUT");
         tMenu.text = Language.Get("TMENU");
         tMovement.text = Language.Get("TMOVE");
         tChat.text = Language.Get("TCHAT");
@@ -2101,6 +2126,7 @@ public class GameManager : Photon.PunBehaviour
             spawnTimer += Time.deltaTime;       // add frame time until 1 sec passed
             yield return null;      // wait next frame
         }
+        DiamondsText.fontSize = 40;     // back to its size
     }
 }
 

@@ -279,6 +279,8 @@ public class FriendManager : MonoBehaviour
 						else
                             OfflineFriends.Add(friends[i]);
                     }
+					else
+						InstanceFriend(new FriendInfo[] { friends[i] });
                 }
 				}
 				if (onlineFirst)
@@ -341,7 +343,7 @@ public class FriendManager : MonoBehaviour
 		}
 
 		if (FriendsCountText != null)
-			FriendsCountText.text = OnlineCount + "/" + friends.Length;
+			FriendsCountText.text = OnlineCount + "/" + friends.Count(f => f.Name != "Null");
 	}
 
 	void CleanCacheList()
@@ -392,9 +394,9 @@ public class FriendManager : MonoBehaviour
 
     public bool hasThisFriend(string fname)
     {
-        for (int i = 0; i < cacheFriendsInfo.Count; i++)
+        for (int i = 0; i < Friends.Count; i++)
         {
-            if (cacheFriendsInfo[i].name == fname)
+            if (Friends[i] == fname)
                 return true;
         }
 
