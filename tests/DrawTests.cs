@@ -18,6 +18,12 @@ public class DrawTests
         run.Do("p1 aim " + plane + " " + from, "p1 press", "run 0.5", "p1 aim " + plane + " " + to, "run 0.2", "p1 release", "run 0.1");
     }
 
+    // a shape's preview dragged through a bigger one before it is let go
+    static void Drag(Run run, string plane, string from, string via, string to)
+    {
+        run.Do("p1 aim " + plane + " " + from, "p1 press", "run 0.5", "p1 aim " + plane + " " + via, "run 0.2", "p1 aim " + plane + " " + to, "run 0.2", "p1 release", "run 0.1");
+    }
+
     static int Painted(Run run, int device, string plane)
     {
         return int.Parse(Regex.Match(run.Show(device, plane), @"painted (\d+)").Groups[1].Value);
@@ -54,6 +60,9 @@ public class DrawTests
             Stroke(run, "Plane0", "0.2 0.2", "0.6 0.6");
             int box = Painted(run, 1, "Plane0");
             Assert.True(box > 50);
+            run.Do("p1 call GameManager.BTYesClearImage");
+            Drag(run, "Plane0", "0.2 0.2", "0.8 0.8", "0.6 0.6");
+            Assert.Equal(box, Painted(run, 1, "Plane0"));
             run.Do("p1 key Alpha4", "p1 call GameManager.SelectColor red");
             Stroke(run, "Plane0", "0.4 0.4", "0.4 0.4");
             int filled = Painted(run, 1, "Plane0");
@@ -67,6 +76,8 @@ public class DrawTests
             run.Do("p1 key Alpha3");
             Stroke(run, "Plane0", "0.3 0.5", "0.3 0.5");
             Assert.InRange(Painted(run, 1, "Plane0"), 33, 38);
+            run.Do("p1 call Draw.Type Bomb", "p1 press", "run 1", "p1 release");
+            Assert.Single(Regex.Matches(run.Show(1), "play fxBomb"));
         }
     }
 
@@ -118,6 +129,14 @@ public class DrawTests
             Assert.Equal(3, Painted(run, 1, "TutorialPlane"));
             run.Do("p1 call DrawLocal.Redo");
             Assert.Equal(4, Painted(run, 1, "TutorialPlane"));
+            run.Do("p1 call DrawLocal.Bomb", "p1 call DrawLocal.SetToolSize 2", "p1 call DrawLocal.Type Box");
+            Stroke(run, "TutorialPlane", "0.2 0.2", "0.5 0.5");
+            int box = Painted(run, 1, "TutorialPlane");
+            run.Do("p1 call DrawLocal.Bomb");
+            Drag(run, "TutorialPlane", "0.2 0.2", "0.7 0.7", "0.5 0.5");
+            Assert.Equal(box, Painted(run, 1, "TutorialPlane"));
+            run.Do("p1 call DrawLocal.Type Voiting", "p1 call DrawLocal.canVote true", "p1 press", "run 0.5", "p1 release");
+            Assert.DoesNotContain("Exception", run.Show(1));
         }
     }
 }

@@ -141,7 +141,7 @@ public class DrawLocal : MonoBehaviour
 	
 	void Undo_Points()
 	{
-		for (int i = 0; i < Points.Count; i++)
+		for (int i = Points.Count - 1; i >= 0; i--)	// backwards: a pixel recorded twice gets its first colour
 		{
 			textureNew.SetPixel (Points[i].pos_x, Points[i].pos_y, Points[i].pr_color);
 		}
@@ -159,7 +159,7 @@ public class DrawLocal : MonoBehaviour
         Ray ray = DrawCam.ViewportPointToRay (new Vector3 (0.5f, 0.5f, 0));
 		RaycastHit hit;
 		
-		if (Physics.Raycast (ray, out hit, (int)lmask))
+		if (Physics.Raycast (ray, out hit, float.PositiveInfinity, lmask))
 		{
 			//If collide
 			if (hit.collider != null)
@@ -206,7 +206,7 @@ public class DrawLocal : MonoBehaviour
 							AudioManager.instance.PlaySound2D(fxFill);
 							Timer_One = 3;
 						}
-						else
+						else if (Timer_One == 0)	// the countdown below stops at 0
 						{
 							Timer_One -= Time.deltaTime;
 						}
@@ -261,7 +261,7 @@ public class DrawLocal : MonoBehaviour
 						break;
 
                     case BrushType.Voiting:
-                        if (canVote)
+                        if (canVote && hit.collider.gameObject.GetComponent<VoitPlane>() != null)
                         {
                             hit.collider.gameObject.GetComponent<VoitPlane>().Vote();
                             canVote = false;
@@ -383,6 +383,8 @@ public class DrawLocal : MonoBehaviour
 
             save_tex1.Apply();
 
+            foreach (Texture2D t in savedTextures) Destroy(t);
+
             savedTextures.Clear();
 
             savedTextures.Add(save_tex1);
@@ -395,6 +397,7 @@ public class DrawLocal : MonoBehaviour
 
         if(savedTextures.Count > 13)
         {
+            Destroy(savedTextures[0]);
             savedTextures.RemoveAt(0);
         }
 
@@ -473,6 +476,7 @@ public class DrawLocal : MonoBehaviour
 		
 		textureNew.Apply ();
 		
+		foreach (Texture2D t in savedTextures) Destroy(t);
 		savedTextures.Clear ();
 
 		SaveImage ();

@@ -151,7 +151,7 @@ public class Draw : MonoBehaviour
 
     void Undo_Points()
     {
-        for (int i = 0; i < Points.Count; i++)
+        for (int i = Points.Count - 1; i >= 0; i--)    // backwards: a pixel recorded twice gets its first colour
         {
             textureNew.SetPixel(Points[i].pos_x, Points[i].pos_y, Points[i].pr_color);
         }
@@ -227,7 +227,7 @@ public class Draw : MonoBehaviour
                                 AudioManager.instance.PlaySound2D(fxFill);
                                 Timer_One = 1.3f;
                             }
-                            else
+                            else if (Timer_One == 0)    // the countdown below stops at 0
                             {
                                 Timer_One -= Time.deltaTime;
                             }
@@ -261,6 +261,7 @@ public class Draw : MonoBehaviour
                             break;
                         case BrushType.Bomb:
                             Bomb(true);
+                            isDraw = false;     // once a press
                             break;
                         case BrushType.Voiting:
                             if (canVote && hit.collider.gameObject.GetComponent<VoitPlane>().id != pview.ownerId )
@@ -521,6 +522,7 @@ public class Draw : MonoBehaviour
 
         NewTex.LoadImage(receivedByte);
 
+        Destroy(textureNew);
         textureNew = NewTex;
         CrocManager.singleton.Plane.GetComponent<MeshRenderer>().material.mainTexture = NewTex;
     }
@@ -549,6 +551,7 @@ public class Draw : MonoBehaviour
         {
             for (int i = history_id; i > 0; i--)
             {
+                Destroy(savedTextures[savedTextures.Count-i]);
                 savedTextures.RemoveAt(savedTextures.Count-i);
             }
             savedTextures.Add(tex2d);
@@ -560,7 +563,10 @@ public class Draw : MonoBehaviour
         
 
         if (savedTextures.Count > 20)
+        {
+            Destroy(savedTextures[0]);
             savedTextures.RemoveAt(0);
+        }
 
         history_id = 0;
     }
@@ -631,6 +637,7 @@ public class Draw : MonoBehaviour
         history_id = 0;
         textureNew.Apply();
 
+        foreach (Texture2D t in savedTextures) Destroy(t);
         savedTextures.Clear();
         SaveImage();
 
