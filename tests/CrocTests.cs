@@ -84,7 +84,7 @@ public class CrocTests
         using (Run run = CrocRound(out string word))
         {
             run.Do("p1 call GameManager.BTEsc", "run 1");
-            Assert.Contains("Leaver: \"Phone-p2 has left the game\"", run.Show(3, "PanelLeave"));
+            Assert.Contains("Leaver: \"Phone-p1 has left the game\"", run.Show(3, "PanelLeave"));
         }
     }
 

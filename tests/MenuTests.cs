@@ -10,6 +10,7 @@ public class MenuTests
             string first = run.Show(1);
             Assert.Contains("NamePanel", first);
             Assert.Contains("tutorName: [Phone-p1]", first);
+            Assert.Equal("unknown command: run\n", run.Do("run"));
             run.Do("p1 type tutorName Ann", "run 0.2", "p1 click SKIP", "run 0.1");
             string skipped = run.Show(1);
             Assert.DoesNotContain("TutorialPanel", skipped);

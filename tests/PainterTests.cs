@@ -42,9 +42,11 @@ public class PainterTests
             Assert.Contains("WinnerText: \"Phone-p2\"", winner);
             Assert.Contains("DiamondsText (hidden): \"1\"", run.Show(2, "DiamondsText"));
             Assert.Contains("DiamondsText (hidden): \"0\"", run.Show(1, "DiamondsText"));
-            Assert.Matches(@"scoreFinal: ""\+[1-9]", run.Show(2, "ScoreFinalPanel"));
+            Assert.Contains("scoreFinal: \"+3\"", run.Show(2, "ScoreFinalPanel"));
+            Assert.Contains("scoreFinal: \"+1\"", run.Show(1, "ScoreFinalPanel"));
             run.Do("run 6");
             for (int i = 1; i <= 4; i++) Assert.Single(Directory.GetFiles(Path.Combine(run.Folder, "p" + i), "scr-*-*-*.png"));
+            Assert.Matches(@"scr-\d+-3-", Directory.GetFiles(Path.Combine(run.Folder, "p2"), "scr-*.png")[0]);
             run.Do("run 6");
             Assert.Contains("Next round in", run.Show(1, "MSG"));
         }
@@ -72,8 +74,13 @@ public class PainterTests
         {
             DrawRound(run, 5);
             Assert.DoesNotContain("Phone-p5", run.Show(1, "Lobby4Planes"));
+            Vote(run, 1, 0, 1, 1, 1);
             run.Do("run 15");
             Assert.Contains("Name: \"Phone-p5\"", run.Show(1, "Lobby4Planes"));
+            // p2 against p5; p1's coin from the first set is counted once
+            run.Do("p3 aim LobbyPlane1 0.5 0.5", "p3 press", "run 1", "p3 release", "run 10");
+            Assert.Contains("WinnerText: \"Phone-p2\"", run.Show(1, "WinnerText"));
+            Assert.Contains("scoreFinal: \"+1\"", run.Show(1, "scoreFinal"));
         }
     }
 
@@ -86,6 +93,11 @@ public class PainterTests
             string planes = run.Show(1, "Lobby4Planes");
             Assert.Contains("Name: \"Phone-p3\"", planes);
             Assert.DoesNotContain("Phone-p4", planes);
+            // p3 leaves with p2's coin and after giving one to p1; p1's coin for p3's picture is lost
+            run.Do("p2 aim LobbyPlane2 0.5 0.5", "p3 aim LobbyPlane0 0.5 0.5", "p2 press", "p3 press", "run 1", "p2 release", "p3 release", "p3 call GameManager.BTEsc", "run 1");
+            run.Do("p1 aim LobbyPlane2 0.5 0.5", "p1 press", "run 1", "p1 release", "run 10");
+            Assert.Contains("WinnerText: \"Phone-p1\"", run.Show(2, "WinnerText"));
+            Assert.DoesNotContain("Exception", run.Show(1));
         }
     }
 

@@ -594,6 +594,7 @@ public class LevelManager : Photon.MonoBehaviour
                                 }
                             }
                         }
+                        localPlayer.Points = 0;     // this set's coins are saved
                     }
 
                 } break;
@@ -771,7 +772,7 @@ public class LevelManager : Photon.MonoBehaviour
         localPlayer.draw.moneta.gameObject.SetActive(false);
 
         WinnerPanel.gameObject.SetActive(true);
-        localPlayer.savePoints += localPlayer.Points;
+        localPlayer.Points = 0;     // the last set's coins were saved when its time ran out
 
         WinnerPlane.GetComponent<Renderer>().material.mainTexture = GetPlayer(p).draw.textureNew;
         WinnerPlane.GetComponent<VoitPlane>().p = GetPlayer(p);
@@ -841,7 +842,7 @@ public class LevelManager : Photon.MonoBehaviour
                 }
             }
         }
-        else
+        else if (listInSet.Count > 0)       // the whole set may have left
         {
             WinnerList.Add(listInSet[0]);
         }
@@ -850,7 +851,7 @@ public class LevelManager : Photon.MonoBehaviour
 
     public void AddVote(int id)  
     {
-        if (GetPlayer(id).photonView.owner != null)
+        if (AllPlayer.ContainsKey(id) && GetPlayer(id).photonView.owner != null)
         {
             photonView.RPC("SyncLikes", PhotonTargets.All, id);
         }
@@ -1060,6 +1061,13 @@ public class LevelManager : Photon.MonoBehaviour
 
     public void OnPhotonPlayerDisconnected(PhotonPlayer disconnetedPlayer)
     {
+        Player left;
+        if (AllPlayer.TryGetValue(disconnetedPlayer.ID, out left) && AllVPlayers != null)      // no longer a picture to vote for
+        {
+            AllVPlayers.Remove(left);
+            listInSet.Remove(left);
+            WinnerList.Remove(left);
+        }
          AllPlayer.Remove(disconnetedPlayer.ID);
         GameManager.singleton.roomName.text = PhotonNetwork.room.Name + " (" + rPrivate + ") " + PhotonNetwork.playerList.Length + "/12";
         GameManager.singleton.roomPlayersHeader.text = Language.Get("TPL") + " " + PhotonNetwork.playerList.Length + "/12";

@@ -769,6 +769,10 @@ public class CrocManager : Photon.MonoBehaviour
 	}
 	public void OnPhotonPlayerDisconnected(PhotonPlayer disconnetedPlayer)
 	{
+		if (GameManager.singleton.PanelLeave.activeSelf)	// the master switch came first: name the one who left
+		{
+			GameManager.singleton.Leaver.text = disconnetedPlayer.NickName + " " + Language.Get("LEAVE");
+		}
 
 		GameManager.singleton.roomName.text = string.Concat(new string[]
 		{
