@@ -84,7 +84,7 @@ public class Devices
     {
         string[] parts = line.Trim().Split(' ', 2);
         if (parts[0] == "") return "";
-        if ((parts[0] == "run" && parts.Length > 1) || (parts.Length > 1 && parts[1].StartsWith("run ")))
+        if (parts.Length > 1 && (parts[0] == "run" || parts[1].StartsWith("run ")))
         {
             string seconds = parts[0] == "run" ? parts[1] : parts[1].Substring(4);
             Run(double.Parse(seconds, System.Globalization.CultureInfo.InvariantCulture));
