@@ -550,8 +550,8 @@ public class GameManager : Photon.PunBehaviour
                     continue; // closed? - don't care
                 }
 
-                GameObject sI = Instantiate(RoomName) as GameObject;    //template about showing roome
-                sI.GetComponent<Image>().color = new Color32((byte) Random.Range(100, 255), (byte) Random.Range(100, 255), (byte) Random.Range(100, 255), (byte) 255);     // Random color
+                GameObject sI = Instantiate(RoomName);    //template about showing roome
+                sI.GetComponent<Image>().color = new Color32((byte) Random.Range(100, 255), (byte) Random.Range(100, 255), (byte) Random.Range(100, 255), 255);     // Random color
                 serverList.Add(sI);     // add array element for other work
                 sI.transform.SetParent(serverListContent, false);   // visualize new window with room
                 sI.GetComponent<RoomJoiner>().RoomName = serveritems[j].Name;       // CASUAL about joining
@@ -890,7 +890,7 @@ public class GameManager : Photon.PunBehaviour
         {
             ChangeTo(GamePanel);        //back to game
 
-            if ((int)gameType == (int)typeGame.PAINTER)         //if game mode IsPainter - allow to PAINT
+            if (gameType == typeGame.PAINTER)         //if game mode IsPainter - allow to PAINT
             {
                 LevelManager.instance.localPlayer.draw.canPaint = true;     // allow painting in painter mode
             }
@@ -1012,7 +1012,7 @@ public class GameManager : Photon.PunBehaviour
     public void BTPublic(bool bl) // only mastaclient Can SetaUp this property of active room
     {
         PhotonNetwork.room.IsVisible = bl;      //for other state{true false}
-        if ((int)gameType == (int)typeGame.PAINTER)     // only isPainter game
+        if (gameType == typeGame.PAINTER)     // only isPainter game
         {
             LevelManager.instance.SPub();       //SendProperies(level)
         }
@@ -1158,7 +1158,7 @@ public class GameManager : Photon.PunBehaviour
             EscButton.SetActive(false);     // esc hide
             ChangeTo(GamePanel);        // game panel return
 
-            if ((int)gameType == (int)typeGame.PAINTER)     // if u were in paintMODE
+            if (gameType == typeGame.PAINTER)     // if u were in paintMODE
             {
                 LevelManager.instance.localPlayer.draw.canPaint = true;     // continue painting
             }
@@ -1220,7 +1220,7 @@ public class GameManager : Photon.PunBehaviour
         options.MaxPlayers = maxPlayersPerRoom;     // max for empy room
         options.PublishUserId = true;       // players in the room can see each other's user ID
         options.CustomRoomPropertiesForLobby = new string[] { "t" };        // for CROC or PAINTER
-        if ((int)gameType == (int)typeGame.PAINTER)     // If mode is PAINTER{Mode paint}
+        if (gameType == typeGame.PAINTER)     // If mode is PAINTER{Mode paint}
         {
             options.CustomRoomProperties = new Hashtable() { { "t", 0 } };      // send info in Hasghable
         }
@@ -1246,7 +1246,7 @@ public class GameManager : Photon.PunBehaviour
             options2.MaxPlayers = maxPlayersPerRoom;        //room capacity
             options2.PublishUserId = true;      // marking ID
             options2.CustomRoomPropertiesForLobby = new string[] { "t" };       // room property for MODE{ad}
-            if ((int)gameType == (int)typeGame.PAINTER)     // GameType == Painter
+            if (gameType == typeGame.PAINTER)     // GameType == Painter
             {
                 options2.CustomRoomProperties = new Hashtable() { { "t", 0 } };     // paint mode
             }
@@ -1269,7 +1269,7 @@ public class GameManager : Photon.PunBehaviour
             options3.MaxPlayers = maxPlayersPerRoom;        //room capacity
             options3.PublishUserId = true;      // server controll player
             options3.CustomRoomPropertiesForLobby = new string[] { "t" };       // custom room properties
-            if ((int)gameType == (int)typeGame.PAINTER)     // if GameType == PAINTER
+            if (gameType == typeGame.PAINTER)     // if GameType == PAINTER
             {
                 options3.CustomRoomProperties = new Hashtable() { { "t", 0 } };     // Custom room properties
             }
@@ -1307,7 +1307,7 @@ public class GameManager : Photon.PunBehaviour
     // open CR for create
     public void BTOpenCR()
     {
-        if ((int)gameType == (int)typeGame.PAINTER)     // display picture canvas
+        if (gameType == typeGame.PAINTER)     // display picture canvas
         {
             mode.captionText.text = Language.Get("MODE1");       // display picture drawing eyes
         }
@@ -1356,7 +1356,7 @@ public class GameManager : Photon.PunBehaviour
         options4.MaxPlayers = maxPlayersPerRoom;        // room capacity
         options4.PublishUserId = true;      // let the server also store the userId of each player for ease of debugging
         options4.CustomRoomPropertiesForLobby = new string[] { "t" };       // two options {for pending room in lobby}
-        if ((int)gameType == (int)typeGame.PAINTER)     // if we want to PAINT{mode Pain}
+        if (gameType == typeGame.PAINTER)     // if we want to PAINT{mode Pain}
         {
             options4.CustomRoomProperties = new Hashtable() { { "t", 0 } };     // custom room properties for updateing
         }
@@ -1451,7 +1451,7 @@ public class GameManager : Photon.PunBehaviour
     {
         SetCustomProperties(PhotonNetwork.player, PhotonNetwork.playerList.Length - 1); // set player custom properties
         ChangeMode((int)PhotonNetwork.room.CustomProperties["t"]);      // mode of the joined room (a room found by name)
-        if ((int)gameType == (int)typeGame.PAINTER)     // if GameType is Paint
+        if (gameType == typeGame.PAINTER)     // if GameType is Paint
         {
             PhotonNetwork.LoadLevel("Game");        // sync level Game
         } else  // if gametype == croc
@@ -1491,7 +1491,7 @@ public class GameManager : Photon.PunBehaviour
         online.text = "online: " + PhotonNetwork.countOfPlayers.ToString();  // count of all player(not paginated)
         if (isConnecting)       // To next room
         {
-            if ((int)gameType == (int)typeGame.PAINTER)     // paint mode
+            if (gameType == typeGame.PAINTER)     // paint mode
             {
                 ExitGames.Client.Photon.Hashtable prop1 = new ExitGames.Client.Photon.Hashtable { { "t", 0 } };     // matched by paint game
                 PhotonNetwork.JoinRandomRoom(prop1, maxPlayersPerRoom);     // two parameters{PropertiesAttributtes}, {room capacity max players}
@@ -1524,7 +1524,7 @@ public class GameManager : Photon.PunBehaviour
     public void ChangeRegion(int r)
     {
         CloudRegionCode rg = (CloudRegionCode)r;        // casting real ID
-        if (r != 4)
+        if (rg != CloudRegionCode.none)
         {
             region.interactable = false;        // lock the region dropdown
             conStatus.SetActive(true);      // show progress animation
@@ -1636,7 +1636,7 @@ public class GameManager : Photon.PunBehaviour
     {
         ColorPanel.gameObject.SetActive(false);     // hide
         iColorBT.color = c;         // color update
-        if ((int)gameType == (int)typeGame.PAINTER)  //if PAINTER GAME MODE
+        if (gameType == typeGame.PAINTER)  //if PAINTER GAME MODE
         {
             LevelManager.instance.localPlayer.draw.color = c;       // draw color = change color
             LevelManager.instance.localPlayer.draw.canPaint = true;     // can paint
@@ -1652,7 +1652,7 @@ public class GameManager : Photon.PunBehaviour
     public void CloseColorPanel()       // close color panel(painter reset)
     {
         ColorPanel.gameObject.SetActive(false);        // painter color panel is not active
-        if ((int)gameType == (int)typeGame.PAINTER)     // if paint mode
+        if (gameType == typeGame.PAINTER)     // if paint mode
         {
             LevelManager.instance.localPlayer.draw.canPaint = true;        // can paint{paintmode}
         }
@@ -1665,7 +1665,7 @@ public class GameManager : Photon.PunBehaviour
     // pen
     public void Ipen()          // call from panel controll
     {
-        if ((int)gameType == (int)typeGame.PAINTER)     // if paint mode
+        if (gameType == typeGame.PAINTER)     // if paint mode
         {
             LevelManager.instance.localPlayer.draw.Type = BrushType.Pen;        // this type 
             LevelManager.instance.localPlayer.draw.SetTool(1);      //this int value
@@ -1680,7 +1680,7 @@ public class GameManager : Photon.PunBehaviour
     // eraser
     public void Ieraser()
     {
-        if ((int)gameType == (int)typeGame.PAINTER)      // if pain mode
+        if (gameType == typeGame.PAINTER)      // if pain mode
         {
             LevelManager.instance.localPlayer.draw.Type = BrushType.Eraser;     // this type 
             LevelManager.instance.localPlayer.draw.SetTool(2);      // this int Tool
@@ -1696,7 +1696,7 @@ public class GameManager : Photon.PunBehaviour
     // bucket
     public void Ifill()
     {
-        if ((int)gameType == (int)typeGame.PAINTER)     // if pain mode
+        if (gameType == typeGame.PAINTER)     // if pain mode
         {
             LevelManager.instance.localPlayer.draw.Type = BrushType.Fill;     // this type FILL
             LevelManager.instance.localPlayer.draw.SetTool(3);      // this int Tool FILL
@@ -1711,7 +1711,7 @@ public class GameManager : Photon.PunBehaviour
     // quad
     public void Ibox()
     {
-        if ((int)gameType == (int)typeGame.PAINTER)      // paint mode
+        if (gameType == typeGame.PAINTER)      // paint mode
         {
             LevelManager.instance.localPlayer.draw.Type = BrushType.Box;     
             LevelManager.instance.localPlayer.draw.SetTool(5);      
@@ -1726,7 +1726,7 @@ public class GameManager : Photon.PunBehaviour
     // ocilair
     public void Icircle()
     {
-        if ((int)gameType == (int)typeGame.PAINTER)     // paint mode
+        if (gameType == typeGame.PAINTER)     // paint mode
         {
             LevelManager.instance.localPlayer.draw.Type = BrushType.Circle;     
             LevelManager.instance.localPlayer.draw.SetTool(6);      
@@ -1741,7 +1741,7 @@ public class GameManager : Photon.PunBehaviour
     // line
     public void Iline()
     {
-        if ((int)gameType == (int)typeGame.PAINTER)     // paint mode
+        if (gameType == typeGame.PAINTER)     // paint mode
         {
             LevelManager.instance.localPlayer.draw.Type = BrushType.Line;
             LevelManager.instance.localPlayer.draw.SetTool(7);
@@ -1763,7 +1763,7 @@ public class GameManager : Photon.PunBehaviour
     public void CloseClearPanel()       
     { 
         ClearPanel.gameObject.SetActive(false);     // close clear panel{clear panel}
-        if ((int)gameType == (int)typeGame.PAINTER)     // paint game
+        if (gameType == typeGame.PAINTER)     // paint game
         {
             LevelManager.instance.localPlayer.draw.canPaint = true;     // can paint now
         }
@@ -1777,7 +1777,7 @@ public class GameManager : Photon.PunBehaviour
     public void BTYesClearImage()
     { 
         ClearPanel.gameObject.SetActive(false);     // clear window off
-        if ((int)gameType == (int)typeGame.PAINTER)      // paint game
+        if (gameType == typeGame.PAINTER)      // paint game
         {
             LevelManager.instance.localPlayer.draw.Bomb(true);      // clear all mesh{effect green or red}
             LevelManager.instance.localPlayer.draw.canPaint = true;     // cacn paint
@@ -1793,7 +1793,7 @@ public class GameManager : Photon.PunBehaviour
     // UNDO last move
     public void IUndo()
     {
-        if ((int)gameType == (int)typeGame.PAINTER)       // PAINT
+        if (gameType == typeGame.PAINTER)       // PAINT
         {
             LevelManager.instance.localPlayer.draw.Undo();      // UNDO
         }
@@ -1807,7 +1807,7 @@ public class GameManager : Photon.PunBehaviour
     public  void IRedo()    // REDO {paing.cs Redo}
     {
 
-        if ((int)gameType == (int)typeGame.PAINTER)       // PAINT
+        if (gameType == typeGame.PAINTER)       // PAINT
         {
             LevelManager.instance.localPlayer.draw.Redo();      // REDO
         }
@@ -1996,7 +1996,7 @@ public class GameManager : Photon.PunBehaviour
     // BT Change Theme from update event
     public void BTChangeTheme()
     {
-        if ((int)gameType == (int)typeGame.PAINTER)     // no need for croc
+        if (gameType == typeGame.PAINTER)     // no need for croc
         {
             LevelManager.instance.wantSend = true;      // bool event up to the SERVER
         }
@@ -2021,7 +2021,7 @@ public class GameManager : Photon.PunBehaviour
         tSpeedi = value;
         PlayerPrefs.SetFloat("tSpeed", tSpeedi);    // set setting data in local storage
         PlayerPrefs.Save();
-        if (Application.loadedLevelName == "Game" && (int)gameType == (int)typeGame.PAINTER && LevelManager.instance.localPlayer != null)    // if play paint and localplayer != null
+        if (Application.loadedLevelName == "Game" && gameType == typeGame.PAINTER && LevelManager.instance.localPlayer != null)    // if play paint and localplayer != null
         {
             LevelManager.instance.localPlayer.mouseLook.XSensitivity = tSpeedi;     // change for localplayer
             LevelManager.instance.localPlayer.mouseLook.YSensitivity = tSpeedi;     // yes
