@@ -16,7 +16,7 @@ public class FriendManager : MonoBehaviour
 	[HideInInspector]
 	public bool WaitForEvent = false;
 
-	[HeaderAttribute("References")]
+	[Header("References")]
 	public GameObject FriendUIPrefab;
 	public Transform PanelList;
 	public Text FriendsCountText;
@@ -25,13 +25,13 @@ public class FriendManager : MonoBehaviour
 	[HideInInspector]
 	public List<string> Friends = new List<string>();
 
-    [RangeAttribute(1, 60)]
-	[SpaceAttribute(5)]
+    [Range(1, 60)]
+	[Space(5)]
 	public float UpdateEvery = 15f;
 	
 	char splitChar = '|';
 	
-	[HeaderAttribute("Settings")]
+	[Header("Settings")]
 	public bool SortOnline = true;
 
 	private int OnlineCount;
@@ -228,7 +228,7 @@ public class FriendManager : MonoBehaviour
 	{
 		for (int i = 0; i < friends.Length; i++)
 		{
-			GameObject go = (GameObject)Instantiate(FriendUIPrefab);
+			GameObject go = Instantiate(FriendUIPrefab);
             go.transform.SetParent(PanelList, false);
         }
 	}
@@ -320,7 +320,7 @@ public class FriendManager : MonoBehaviour
         Debug.Log("createL");
         for (int i = 0; i < friends.Length; i++)
         {
-            GameObject go = (GameObject)Instantiate(FriendUIPrefab);
+            GameObject go = Instantiate(FriendUIPrefab);
 
 			PlayerFI info = go.GetComponent<PlayerFI>();
 			info.GetInfo(friends[i]);
