@@ -169,7 +169,7 @@ public class Draw : MonoBehaviour
     private Vector3 re;
     void Update()
     {
-        if ((!pview.isMine))
+        if (!pview.isMine)
         {
             return;
         }
@@ -494,8 +494,7 @@ public class Draw : MonoBehaviour
     [PunRPC]
     void syncPics(int pos, byte[] receivedByte)
     {
-        IList planes = LevelManager.instance.Planes;
-        if (pos < 0 || pos >= planes.Count || !HasCanvasSize(receivedByte))
+        if (pos < 0 || pos >= LevelManager.instance.Planes.Length || !HasCanvasSize(receivedByte))
         {
             return;
         }
@@ -538,14 +537,13 @@ public class Draw : MonoBehaviour
 
     private void SaveImage()
     {
-        Color32[] tss = textureNew.GetPixels32();
+        Color32[] pix = textureNew.GetPixels32();
         
-        Array.Reverse(tss);
+        Array.Reverse(pix);
 
         Texture2D NewTex = new Texture2D(sizeX, sizeY);
-        NewTex.SetPixels32(tss);
+        NewTex.SetPixels32(pix);
         NewTex.Apply();
-        Texture2D tex2d = NewTex;
 
         if (history_id > 0)
         {
@@ -554,11 +552,11 @@ public class Draw : MonoBehaviour
                 Destroy(savedTextures[savedTextures.Count-i]);
                 savedTextures.RemoveAt(savedTextures.Count-i);
             }
-            savedTextures.Add(tex2d);
+            savedTextures.Add(NewTex);
         }
         else
         {
-            savedTextures.Add(tex2d);
+            savedTextures.Add(NewTex);
         }
         
 
@@ -579,10 +577,10 @@ public class Draw : MonoBehaviour
         if(savedTextures.Count>history_id+1)
         {
             history_id++;
-            Color32[] tss = savedTextures[savedTextures.Count- 1 - history_id].GetPixels32();
-            Array.Reverse(tss);
+            Color32[] pix = savedTextures[savedTextures.Count- 1 - history_id].GetPixels32();
+            Array.Reverse(pix);
 
-            textureNew.SetPixels32(tss);
+            textureNew.SetPixels32(pix);
             textureNew.Apply();
 
             AudioManager.instance.PlaySound2D(fxUndoRedo);
@@ -594,10 +592,10 @@ public class Draw : MonoBehaviour
         if(history_id>0 && savedTextures.Count>1)
         {
             history_id--;
-            Color32[] tss = savedTextures[savedTextures.Count - 1 - history_id].GetPixels32();
-            Array.Reverse(tss);
+            Color32[] pix = savedTextures[savedTextures.Count - 1 - history_id].GetPixels32();
+            Array.Reverse(pix);
 
-            textureNew.SetPixels32(tss);
+            textureNew.SetPixels32(pix);
             textureNew.Apply();
 
             AudioManager.instance.PlaySound2D(fxUndoRedo);
@@ -651,10 +649,7 @@ public class Draw : MonoBehaviour
     {
         for (int i = 0; i < 100; i++)
         {
-            Vector2 v;
-            v = new Vector2();
-
-            v = Vector2.Lerp(First_Pos, Last_Pos, 0.013f * i);
+            Vector2 v = Vector2.Lerp(First_Pos, Last_Pos, 0.013f * i);
 
             if (Points.Count > 0)
             {
@@ -674,18 +669,18 @@ public class Draw : MonoBehaviour
 
     void Draw_Circle()
     {
-        int r_1 = (int)Vector2.Distance(First_Pos, new Vector2(Last_Pos.x, First_Pos.y)) / 2;
-        int r_2 = (int)Vector2.Distance(First_Pos, new Vector2(First_Pos.x, Last_Pos.y)) / 2;
+        int x_rad = (int)Vector2.Distance(First_Pos, new Vector2(Last_Pos.x, First_Pos.y)) / 2;
+        int y_rad = (int)Vector2.Distance(First_Pos, new Vector2(First_Pos.x, Last_Pos.y)) / 2;
 
-        Vector2 v = Vector2.Lerp(First_Pos, Last_Pos, 0.5f);
+        Vector2 Center = Vector2.Lerp(First_Pos, Last_Pos, 0.5f);
 
-        if (r_1 > r_2)
+        if (x_rad > y_rad)
         {
             for (int i = 0; i < sizeX; i++)
             {
                 for (int j = 0; j < sizeY; j++)
                 {
-                    if ((int)Vector2.Distance(new Vector2(i, j), v) == r_2)
+                    if ((int)Vector2.Distance(new Vector2(i, j), Center) == y_rad)
                     {
                         Add_Point(i, j, textureNew.GetPixel(i, j));
                         textureNew.SetPixel(i, j, color);
@@ -699,7 +694,7 @@ public class Draw : MonoBehaviour
             {
                 for (int j = 0; j < sizeY; j++)
                 {
-                    if ((int)Vector2.Distance(new Vector2(i, j), v) == r_1)
+                    if ((int)Vector2.Distance(new Vector2(i, j), Center) == x_rad)
                     {
                         Add_Point(i, j, textureNew.GetPixel(i, j));
                         textureNew.SetPixel(i, j, color);

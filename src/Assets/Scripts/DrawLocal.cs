@@ -346,7 +346,7 @@ public class DrawLocal : MonoBehaviour
         {
             return;
         }
-        if (pos < 0 || pos >= ((ICollection)LevelManager.instance.Planes).Count)
+        if (pos < 0 || pos >= LevelManager.instance.Planes.Length)
         {
             return;
         }
@@ -497,9 +497,7 @@ public class DrawLocal : MonoBehaviour
 	{
 		for (int i = 0; i < 100; i++)
 		{
-			Vector2 lerp_pos = new Vector2 ();
-			
-			lerp_pos = Vector2.Lerp (First_Pos, Last_Pos, 0.01f * i);
+			Vector2 lerp_pos = Vector2.Lerp (First_Pos, Last_Pos, 0.01f * i);
 
 			for (int j = 0; j < Tool_Size; j++)
 			{
