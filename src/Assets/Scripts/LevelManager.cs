@@ -65,8 +65,8 @@ public class LevelManager : Photon.MonoBehaviour
     public Texture2D Disconnected;
     public bool PCChat;
 
-    private bool TG;
-    private bool TL;
+    private bool fightStarted;
+    private bool votingStarted;
     private bool logined;
     private bool autoStart;
     GameObject ui;
@@ -102,11 +102,11 @@ public class LevelManager : Photon.MonoBehaviour
             GameManager.singleton.conStatus.SetActive(false);
             GameManager.singleton.roomPlayersHeader.text = Language.Get("TPL") + " " + PhotonNetwork.playerList.Length + "/12";
 
-            string ttt = PhotonNetwork.room.Name;
+            string roomName = PhotonNetwork.room.Name;
 
             GameManager.singleton.painterChat.SetActive(true);
-            GameManager.singleton.roomName.text = ttt;
-            GameManager.singleton.srN = ttt;
+            GameManager.singleton.roomName.text = roomName;
+            GameManager.singleton.srN = roomName;
 
             GameManager.singleton.BTS.SetActive(false);
             GameManager.singleton.ServerBTChangeTHM.SetActive(false);
@@ -269,7 +269,7 @@ public class LevelManager : Photon.MonoBehaviour
         }
         if (PhotonNetwork.isMasterClient)
         {
-            if (state == 0 || state == LState.COUNTDOWN)
+            if (state == LState.START || state == LState.COUNTDOWN)
             {
                 if (Input.GetKeyDown(KeyCode.T) && !PCChat)
                 {
@@ -479,7 +479,7 @@ public class LevelManager : Photon.MonoBehaviour
 
             case LState.FIGHT:
                 {
-                    if (!TG)
+                    if (!fightStarted)
                     {
                         PhotonNetwork.room.IsOpen = false;
                         PhotonNetwork.room.IsVisible = false;
@@ -487,7 +487,7 @@ public class LevelManager : Photon.MonoBehaviour
                         GameManager.singleton.gVisible.gameObject.SetActive(false);
                         GameManager.singleton.MinPlayerInfoPanel.gameObject.SetActive(false);
                         StartFight();
-                        TG = true;
+                        fightStarted = true;
                     }
 
                     if (gameTime > 1.3f)
@@ -516,7 +516,7 @@ public class LevelManager : Photon.MonoBehaviour
 
             case LState.VOITING:
                 {
-                    if (!TL)
+                    if (!votingStarted)
                     {
                         int spawn = (int)localPlayer.photonView.owner.CustomProperties["spawn"];
                         localPlayer.gameObject.GetComponent<Player>().enabled = false;
@@ -532,7 +532,7 @@ public class LevelManager : Photon.MonoBehaviour
                         messagesGUI.text = Language.Get("STARTVOIT");
                         Invoke("clearMSG", 3.5f);
                         StopFight();
-                        TL = true;
+                        votingStarted = true;
                     }
 
                     int countdown = 1 + (int)(startTimeVoiting - PhotonNetwork.time);
@@ -606,8 +606,8 @@ public class LevelManager : Photon.MonoBehaviour
                     {
                         TakeScreen();
 
-                        TG = false;
-                        TL = false;
+                        fightStarted = false;
+                        votingStarted = false;
                         if (!PhotonNetwork.isMasterClient) { show = true; }
                         LobbyPlanes[0].SetActive(false);
                         LobbyPlanes[1].SetActive(false);
@@ -713,8 +713,7 @@ public class LevelManager : Photon.MonoBehaviour
 
     void TeleportToLobby()
     {
-        List<Player> AllPlayers = GetAllPlayers();
-        foreach (Player player in AllPlayers)
+        foreach (Player player in GetAllPlayers())
         {
             int spawn = (int)player.photonView.owner.CustomProperties["spawn"];
             player.gameObject.GetComponent<Player>().enabled = false;
@@ -726,8 +725,7 @@ public class LevelManager : Photon.MonoBehaviour
 
     void CallForVoiting()
     {
-        int AllO = AllVPlayers.Count;
-        int showNumber = Mathf.Min(4, AllO);
+        int showNumber = Mathf.Min(4, AllVPlayers.Count);
         for (int i = 0; i < showNumber; i++)
         {
             if (AllVPlayers[0].photonView.owner != null)
@@ -812,8 +810,7 @@ public class LevelManager : Photon.MonoBehaviour
         GameManager.singleton.scoreFinal.text = "+" + localPlayer.savePoints.ToString();
         int scoreNew = score + localPlayer.savePoints;
 
-        ExitGames.Client.Photon.Hashtable properties;
-        properties = new ExitGames.Client.Photon.Hashtable() { { "score", scoreNew } };
+        ExitGames.Client.Photon.Hashtable properties = new ExitGames.Client.Photon.Hashtable() { { "score", scoreNew } };
         PhotonNetwork.player.SetCustomProperties(properties);
 
         ZPlayerPrefs.SetInt("score", scoreNew);
@@ -960,10 +957,10 @@ public class LevelManager : Photon.MonoBehaviour
 
         AudioManager.instance.PlayMusic(MusicManager.singleton.mainTheme[UnityEngine.Random.Range(0, MusicManager.singleton.mainTheme.Length)]);
 
-        GameObject[] c = GameObject.FindGameObjectsWithTag("Player");
+        GameObject[] players = GameObject.FindGameObjectsWithTag("Player");
         gameTime = 0;
         int spawn = 0;
-        foreach (GameObject go in c)
+        foreach (GameObject go in players)
         {
             if (go != null)
             {
@@ -1035,7 +1032,7 @@ public class LevelManager : Photon.MonoBehaviour
         GameManager.singleton.roomName.text = PhotonNetwork.room.Name + " (" + rPrivate + ") " + PhotonNetwork.playerList.Length + "/12";
         GameManager.singleton.roomPlayersHeader.text = Language.Get("TPL") + " " + PhotonNetwork.playerList.Length + "/12";
         AudioManager.instance.PlaySound2D(fxDoor);
-        if (state == 0 || state == LState.COUNTDOWN)
+        if (state == LState.START || state == LState.COUNTDOWN)
         {
             if (PhotonNetwork.isMasterClient)
             {
@@ -1071,7 +1068,7 @@ public class LevelManager : Photon.MonoBehaviour
          AllPlayer.Remove(disconnetedPlayer.ID);
         GameManager.singleton.roomName.text = PhotonNetwork.room.Name + " (" + rPrivate + ") " + PhotonNetwork.playerList.Length + "/12";
         GameManager.singleton.roomPlayersHeader.text = Language.Get("TPL") + " " + PhotonNetwork.playerList.Length + "/12";
-        if (state == 0 || state == LState.COUNTDOWN)
+        if (state == LState.START || state == LState.COUNTDOWN)
         {
             if (PhotonNetwork.isMasterClient)
             {
