@@ -36,17 +36,17 @@ public class CrocManager : Photon.MonoBehaviour
 	private void Start()
 	{
 
-		if (CrocManager.singleton == null)
+		if (singleton == null)
 		{
 
-			CrocManager.singleton = this;
-			this.Spawner();
-			this.autoStart = GameManager.singleton.isConnecting;
+			singleton = this;
+			Spawner();
+			autoStart = GameManager.singleton.isConnecting;
 
 
 			GameManager.singleton.ChangeTo(GameManager.singleton.GamePanel);
 			GameManager.singleton.conStatus.SetActive(false);
-			GameManager.singleton.roomPlayersHeader.text = Language.Get("TPL") + " " + PhotonNetwork.playerList.Length.ToString() + "/" + "12";
+			GameManager.singleton.roomPlayersHeader.text = Language.Get("TPL") + " " + PhotonNetwork.playerList.Length + "/12";
 			GameManager.singleton.MinPlayerInfoPanel.gameObject.SetActive(false);
 			GameManager.singleton.painterChat.SetActive(true);
 			GameManager.singleton.ThmPanel.SetActive(false);
@@ -61,39 +61,39 @@ public class CrocManager : Photon.MonoBehaviour
 			GameManager.singleton.roomInfo.gameObject.SetActive(true);
 			GameManager.singleton.PanelSelectThm.SetActive(false);
 
-			this.gTimer = GameManager.singleton.TimerText;
-			this.PUB();
-			base.InvokeRepeating("Ping", 1f, 3f);
-			this.Plane.GetComponent<MeshRenderer>().material.mainTexture = this.croc;
+			gTimer = GameManager.singleton.TimerText;
+			PUB();
+			InvokeRepeating("Ping", 1f, 3f);
+			Plane.GetComponent<MeshRenderer>().material.mainTexture = croc;
 
-			this.Selected = true;
-			base.Invoke("onSets", 2.5f);
+			Selected = true;
+			Invoke("onSets", 2.5f);
 		}
 		else
 		{
-			UnityEngine.Object.Destroy(base.gameObject);
+			Destroy(gameObject);
 		}
 	}
 	private void OnDisable()
 	{
 
-		base.CancelInvoke();
+		CancelInvoke();
 
 
 	}
 	protected void Spawner()
 	{
-		Transform transform = this.spawnPos[UnityEngine.Random.Range(0, this.spawnPos.Length)];
-		GameObject gameObject = PhotonNetwork.Instantiate("Player" + ((int)PhotonNetwork.player.CustomProperties["pers"] + 1).ToString(), transform.position, transform.rotation, 0);
-		this.localPlayer = gameObject.GetComponent<Player>();
-		this.localPlayer.typeGame = 1;
-		AudioManager.instance.playerT = gameObject.transform.GetChild(0).transform;
-		this.localPlayer.draw.moneta.gameObject.SetActive(false);
+		Transform start = spawnPos[UnityEngine.Random.Range(0, spawnPos.Length)];
+		GameObject PlayerGO = PhotonNetwork.Instantiate("Player" + ((int)PhotonNetwork.player.CustomProperties["pers"] + 1).ToString(), start.position, start.rotation, 0);
+		localPlayer = PlayerGO.GetComponent<Player>();
+		localPlayer.typeGame = 1;
+		AudioManager.instance.playerT = PlayerGO.transform.GetChild(0).transform;
+		localPlayer.draw.moneta.gameObject.SetActive(false);
 	  
 	}
 	private void ColorSky()
 	{
-		this.localPlayer.GetComponentInChildren<Camera>().backgroundColor = this.skyColors[UnityEngine.Random.Range(0, this.skyColors.Length)];
+		localPlayer.GetComponentInChildren<Camera>().backgroundColor = skyColors[UnityEngine.Random.Range(0, skyColors.Length)];
 	}
 	private void onSets()
 	{
@@ -101,10 +101,10 @@ public class CrocManager : Photon.MonoBehaviour
 	}
 	private void TakeRandomWords()
 	{
-		this.RandomWords = UnityEngine.Random.Range(1, 537);
-		int secondWord = this.RandomWords + 1;
-		int thirdWord = this.RandomWords + 2;
-		GameManager.singleton.BtSelect1.text = Language.Get("CR" + this.RandomWords.ToString(), "CRC");
+		RandomWords = UnityEngine.Random.Range(1, 537);
+		int secondWord = RandomWords + 1;
+		int thirdWord = RandomWords + 2;
+		GameManager.singleton.BtSelect1.text = Language.Get("CR" + RandomWords.ToString(), "CRC");
 		GameManager.singleton.BtSelect2.text = Language.Get("CR" + secondWord.ToString(), "CRC");
 		GameManager.singleton.BtSelect3.text = Language.Get("CR" + thirdWord.ToString(), "CRC");
 		GameManager.singleton.selectTheTHM.text = Language.Get("CROCTHM");
@@ -112,21 +112,14 @@ public class CrocManager : Photon.MonoBehaviour
 	}
 	private void Update()
 	{
-		int points;
-		int diamonds;
-		int score;
-		ExitGames.Client.Photon.Hashtable hashtable;
-		int secondsLeft;
-		float time;
-		float remaining;
-		switch (this.state)
+		switch (state)
 		{
 		case CState.START:
-			if (!this.Selected)
+			if (!Selected)
 			{
 				if (showScore)
 				{
-					points = Chat.SystemChat.localCrocPoints;
+					int points = Chat.SystemChat.localCrocPoints;
 					GameManager.singleton.ScoreFinalPanel.gameObject.SetActive(true);
 					
 					if (points > 0)
@@ -142,7 +135,7 @@ public class CrocManager : Photon.MonoBehaviour
 					
 					if (points > 9)
 					{
-						diamonds = ZPlayerPrefs.GetInt("diamond", 0, true);
+						int diamonds = ZPlayerPrefs.GetInt("diamond", 0, true);
 						diamonds++;
 						GameManager.singleton.DiamondsText.text = diamonds.ToString();
 						GameManager.singleton.DiamondsTextM.text = diamonds.ToString();
@@ -160,11 +153,11 @@ public class CrocManager : Photon.MonoBehaviour
 					}
 
 
-					score = ZPlayerPrefs.GetInt("score", 0, true);
-					hashtable = new ExitGames.Client.Photon.Hashtable();
+					int score = ZPlayerPrefs.GetInt("score", 0, true);
+					ExitGames.Client.Photon.Hashtable hashtable = new ExitGames.Client.Photon.Hashtable();
 					hashtable.Add("score", score);
 
-					PhotonNetwork.player.SetCustomProperties(hashtable, null, false);
+					PhotonNetwork.player.SetCustomProperties(hashtable);
 
 					Chat.SystemChat.localCrocPoints = 0;
 					showScore = false;
@@ -179,12 +172,12 @@ public class CrocManager : Photon.MonoBehaviour
 					adsShow = false;
 				}
 
-				this.wins = false;
+				wins = false;
 				DiapEnd = 9;
-				this.Plane.GetComponent<MeshRenderer>().material.mainTexture = this.croc;
-				this.LIKEPANEL.SetActive(false);
+				Plane.GetComponent<MeshRenderer>().material.mainTexture = croc;
+				LIKEPANEL.SetActive(false);
 
-				this.localPlayer.draw.Bomb(false);
+				localPlayer.draw.Bomb(false);
 				GameManager.singleton.PanelNobody.SetActive(false);
 				GameManager.singleton.PanelWinner.SetActive(false);
 				GameManager.singleton.ThmPanel.SetActive(false);
@@ -197,17 +190,14 @@ public class CrocManager : Photon.MonoBehaviour
 
 				if (PhotonNetwork.isMasterClient)
 				{
-					this.TakeRandomWords();
+					TakeRandomWords();
 					Debug.Log("SendName");
 
-					this.photonView.RPC("STC", PhotonTargets.AllBuffered, new object[]
-					{
-						PhotonNetwork.player.NickName
-					});
+					photonView.RPC("STC", PhotonTargets.AllBuffered, PhotonNetwork.player.NickName);
 					GameManager.singleton.painterChat.SetActive(false);
 					GameManager.singleton.Theme.color = Color.green;
 
-					if (this.autoStart)
+					if (autoStart)
 					{
 						GameManager.singleton.gVisible.gameObject.SetActive(false);
 					}
@@ -215,7 +205,7 @@ public class CrocManager : Photon.MonoBehaviour
 					{
 						GameManager.singleton.gVisible.gameObject.SetActive(true);
 					}
-					base.Invoke("wellStart", 5f);
+					Invoke("wellStart", 5f);
 					
 				   
 				}
@@ -223,19 +213,19 @@ public class CrocManager : Photon.MonoBehaviour
 				{
 					
 					GameManager.singleton.painterChat.SetActive(true);
-					this.localPlayer.draw.Bomb(false);
-					this.localPlayer.draw.Type = BrushType.Voiting;
-					this.localPlayer.draw.SetTool(0);
+					localPlayer.draw.Bomb(false);
+					localPlayer.draw.Type = BrushType.Voiting;
+					localPlayer.draw.SetTool(0);
 					GameManager.singleton.gVisible.gameObject.SetActive(false);
 				}
-				this.Selected = true;
+				Selected = true;
 			}
 			if (PhotonNetwork.playerList.Length < 4)
 			{
 				GameManager.singleton.MSG.text = string.Empty;
 
 				GameManager.singleton.MinPlayerInfoPanel.gameObject.SetActive(true);
-				if (!this.autoStart)
+				if (!autoStart)
 				{
 					if (PhotonNetwork.isMasterClient)
 					{
@@ -251,7 +241,7 @@ public class CrocManager : Photon.MonoBehaviour
 				GameManager.singleton.MinPlayerInfoPanel.gameObject.SetActive(false);
 				if (PhotonNetwork.isMasterClient)
 				{
-					if (!this.autoStart)
+					if (!autoStart)
 					{
 						if (!GameManager.singleton.BTS.activeSelf)
 						{
@@ -264,19 +254,15 @@ public class CrocManager : Photon.MonoBehaviour
 					GameManager.singleton.MSG.text = Language.Get("WAITST");
 				}
 			}
-			if (this.autoStart)
+			if (autoStart)
 			{
 				if (PhotonNetwork.isMasterClient)
 				{
-					if (this.wantStart)
+					if (wantStart)
 					{
 						if (PhotonNetwork.playerList.Length > 3)
 						{
-							this.photonView.RPC("SetState", PhotonTargets.AllBuffered, new object[]
-							{
-								2,
-								(float)PhotonNetwork.time + 15f
-							});
+							photonView.RPC("SetState", PhotonTargets.AllBuffered, 2, (float)PhotonNetwork.time + 15f);
 						}
 					}
 				}
@@ -287,7 +273,7 @@ public class CrocManager : Photon.MonoBehaviour
 			{
 				GameManager.singleton.MinPlayerInfoPanel.gameObject.SetActive(false);
 			}
-			secondsLeft = 1 + (int)(this.startTimeRound - PhotonNetwork.time);
+			int secondsLeft = 1 + (int)(startTimeRound - PhotonNetwork.time);
 			if (secondsLeft < 0)
 			{
 				GameManager.singleton.MSG.text = Language.Get("SYNC");
@@ -303,29 +289,25 @@ public class CrocManager : Photon.MonoBehaviour
 			{
 				GameManager.singleton.MSG.text = Language.Get("NEXTROUND") + " " + secondsLeft.ToString();
 			}
-			if (PhotonNetwork.time >= this.startTimeRound)
+			if (PhotonNetwork.time >= startTimeRound)
 			{
 				if (PhotonNetwork.isMasterClient)
 				{
-					this.photonView.RPC("SetState", PhotonTargets.AllBuffered, new object[]
-					{
-						3,
-						(float)PhotonNetwork.time + this.TimeRound
-					});
+					photonView.RPC("SetState", PhotonTargets.AllBuffered, 3, (float)PhotonNetwork.time + TimeRound);
 				}
 			}
 			break;
 		case CState.ROUND:
-			if (!this.makingMast)
+			if (!makingMast)
 			{
 				if (PhotonNetwork.isMasterClient)
 				{
 					
 					Chat.SystemChat.readyWin = true;
 					GameManager.singleton.IventPanel.gameObject.SetActive(true);
-					this.localPlayer.draw.Type = BrushType.Pen;
-					this.localPlayer.draw.SetTool(1);
-					base.Invoke("TakePlane", 1f);
+					localPlayer.draw.Type = BrushType.Pen;
+					localPlayer.draw.SetTool(1);
+					Invoke("TakePlane", 1f);
 				}
 				else
 				{
@@ -336,17 +318,17 @@ public class CrocManager : Photon.MonoBehaviour
 				GameManager.singleton.painterChat.SetActive(false);
 				GameManager.singleton.MSG.text = string.Empty;
 				GameManager.singleton.Timer.SetActive(true);
-				this.makingMast = true;
+				makingMast = true;
 			}
 			if (GameManager.singleton.PanelSelectThm.activeSelf)
 			{
 				GameManager.singleton.BTCROCSelect1();
 			}
-			time = (float)((int)(this.startTimeRound - PhotonNetwork.time));
-			this.gTimer.text = this.FormatTime(time);
-			if (PhotonNetwork.time >= this.startTimeRound)
+			float time = (int)(startTimeRound - PhotonNetwork.time);
+			gTimer.text = FormatTime(time);
+			if (PhotonNetwork.time >= startTimeRound)
 			{
-				this.gTimer.text = "00:00";
+				gTimer.text = "00:00";
 				GameManager.singleton.PanelNobody.SetActive(true);
 				GameManager.singleton.NobodyText.text = Language.Get("CINFO") + ": " + Language.Get("CR" + Chat.SystemChat.WORDCROC.ToString(), "CRC");
 				if (PhotonNetwork.isMasterClient)
@@ -358,27 +340,27 @@ public class CrocManager : Photon.MonoBehaviour
 
 					Chat.SystemChat.SystemInfo();
 				}
-				this.Wins();
+				Wins();
 			}
 			break;
 		case CState.FINISHED:
-			if (!this.Finish)
+			if (!Finish)
 			{
 				Debug.Log("finished");
-				this.localPlayer.draw.Type = BrushType.Voiting;
-				this.localPlayer.draw.SetTool(0);
+				localPlayer.draw.Type = BrushType.Voiting;
+				localPlayer.draw.SetTool(0);
 				GameManager.singleton.IventPanel.gameObject.SetActive(false);
 				GameManager.singleton.ThmPanel.SetActive(false);
 				
-				this.wantStart = false;
+				wantStart = false;
 
-				this.Finish = true;
+				Finish = true;
 			}
-			remaining = (float)((int)(this.startTimeRound - PhotonNetwork.time));
-			this.gTimer.text = this.FormatTime(remaining);
-			if (PhotonNetwork.time >= this.startTimeRound)
+			float remaining = (int)(startTimeRound - PhotonNetwork.time);
+			gTimer.text = FormatTime(remaining);
+			if (PhotonNetwork.time >= startTimeRound)
 			{
-				this.gTimer.text = "00:00";
+				gTimer.text = "00:00";
 				if (PhotonNetwork.isMasterClient && PhotonNetwork.playerList.Length < 12)
 				{
 					PhotonNetwork.room.IsOpen = true;
@@ -388,37 +370,33 @@ public class CrocManager : Photon.MonoBehaviour
 					}
 				}
 
-				this.state = CState.START;
+				state = CState.START;
 			}
 			break;
 		}
-		this.KeysInput();
+		KeysInput();
 		if (PhotonNetwork.isMasterClient)
 		{
-			if (this.state == CState.ROUND)
+			if (state == CState.ROUND)
 			{
-				this.KeysIvent();
+				KeysIvent();
 			}
 		}
 	}
 	private void wellStart()
 	{
-		this.wantStart = true;
+		wantStart = true;
 	}
 	public void HSTRT()
 	{
 		PhotonNetwork.room.IsOpen = false;
 		PhotonNetwork.room.IsVisible = false;
-		this.photonView.RPC("SetState", PhotonTargets.All, new object[]
-		{
-			2,
-			(float)PhotonNetwork.time + 7f
-		});
+		photonView.RPC("SetState", PhotonTargets.All, 2, (float)PhotonNetwork.time + 7f);
 	}
 	private void TakePlane()
 	{
 		
-		this.localPlayer.draw.EnablePlaneCroc();
+		localPlayer.draw.EnablePlaneCroc();
 	}
 	private void Ping()
 	{
@@ -463,26 +441,19 @@ public class CrocManager : Photon.MonoBehaviour
 	}
 	public void syncWord(int i)
 	{
-		this.photonView.RPC("scr", PhotonTargets.AllBuffered, new object[]
-		{
-			i
-		});
+		photonView.RPC("scr", PhotonTargets.AllBuffered, i);
 	}
 	public void Wins()
 	{
-		this.wins = true;
-		this.autoStart = true;
-		this.Finish = false;
-		this.makingMast = false;
-		this.Selected = false;
+		wins = true;
+		autoStart = true;
+		Finish = false;
+		makingMast = false;
+		Selected = false;
 		DiapEnd = -2;
 
-		this.LIKEPANEL.SetActive(true);
-		this.photonView.RPC("SetState", PhotonTargets.AllBuffered, new object[]
-		{
-			4,
-			(float)PhotonNetwork.time + 10f
-		});
+		LIKEPANEL.SetActive(true);
+		photonView.RPC("SetState", PhotonTargets.AllBuffered, 4, (float)PhotonNetwork.time + 10f);
 
 		if (!PhotonNetwork.isMasterClient)
 		{
@@ -493,29 +464,29 @@ public class CrocManager : Photon.MonoBehaviour
 	[PunRPC]
 	public void SetTime(double it)
 	{
-		this.startTimeRound = it;
+		startTimeRound = it;
 	}
 	[PunRPC]
 	public void SetState(int i, float timeS)
 	{
 		if (i == 1)
 		{
-			this.state = CState.START;
+			state = CState.START;
 		}
 		else if (i == 2)
 		{
-			this.state = CState.COUNTDOWN;
-			this.startTimeRound = (double)timeS;
+			state = CState.COUNTDOWN;
+			startTimeRound = timeS;
 		}
 		else if (i == 3)
 		{
-			this.state = CState.ROUND;
-			this.startTimeRound = (double)timeS;
+			state = CState.ROUND;
+			startTimeRound = timeS;
 		}
 		else if (i == 4)
 		{
-			this.state = CState.FINISHED;
-			this.startTimeRound = (double)timeS;
+			state = CState.FINISHED;
+			startTimeRound = timeS;
 		}
 	 }
    
@@ -526,7 +497,7 @@ public class CrocManager : Photon.MonoBehaviour
 	}
 	public void CPub()
 	{
-		this.photonView.RPC("PUB", PhotonTargets.AllBuffered, new object[0]);
+		photonView.RPC("PUB", PhotonTargets.AllBuffered);
 	}
 	[PunRPC]
 	public void PUB()
@@ -534,25 +505,25 @@ public class CrocManager : Photon.MonoBehaviour
 	{
 		if (PhotonNetwork.room.IsVisible)
 		{
-			this.rPrivate = Language.Get("PUBLIC");
-			GameManager.singleton.roomName.text = PhotonNetwork.room.Name + " (" + rPrivate + ") " + PhotonNetwork.playerList.Length.ToString() + "/" + "12";
+			rPrivate = Language.Get("PUBLIC");
+			GameManager.singleton.roomName.text = PhotonNetwork.room.Name + " (" + rPrivate + ") " + PhotonNetwork.playerList.Length + "/12";
 			GameManager.singleton.tgVisible.text = Language.Get("PUBLIC");
 		}
 		else
 		{
-			this.rPrivate = Language.Get("PRIVATE");
-			GameManager.singleton.roomName.text = PhotonNetwork.room.Name + " (" + rPrivate + ") " + PhotonNetwork.playerList.Length.ToString() + "/" + "12";
+			rPrivate = Language.Get("PRIVATE");
+			GameManager.singleton.roomName.text = PhotonNetwork.room.Name + " (" + rPrivate + ") " + PhotonNetwork.playerList.Length + "/12";
 			GameManager.singleton.tgVisible.text = Language.Get("PRIVATE");
 		}
 	}
 	[PunRPC]
 	public void STC(string masterName)
 	{
-		this.PlaneName.text = masterName;
+		PlaneName.text = masterName;
 	}
 	private void KeysInput()
 	{
-		if (UnityEngine.Input.GetKeyDown(KeyCode.Tab) || UnityEngine.Input.GetKeyDown(KeyCode.Escape))
+		if (Input.GetKeyDown(KeyCode.Tab) || Input.GetKeyDown(KeyCode.Escape))
 		{
 			if (!GameManager.singleton.OptionsPanel.gameObject.activeSelf)
 			{
@@ -560,29 +531,29 @@ public class CrocManager : Photon.MonoBehaviour
 				{
 					GameManager.singleton.ClearPanel.gameObject.SetActive(false);
 					GameManager.singleton.ColorPanel.gameObject.SetActive(false);
-					this.localPlayer.draw.canPaint = true;
+					localPlayer.draw.canPaint = true;
 				}
 				else
 				{
 					GameManager.singleton.ChangeTo(GameManager.singleton.OptionsPanel);
 					GameManager.singleton.EscButton.SetActive(true);
-					this.localPlayer.draw.canPaint = false;
+					localPlayer.draw.canPaint = false;
 				}
 			}
 			else
 			{
 				GameManager.singleton.ChangeTo(GameManager.singleton.GamePanel);
 				GameManager.singleton.EscButton.SetActive(false);
-				this.localPlayer.draw.canPaint = true;
+				localPlayer.draw.canPaint = true;
 			}
 		}
 
-		if (UnityEngine.Input.GetKeyDown(KeyCode.Return))
+		if (Input.GetKeyDown(KeyCode.Return))
 		{
 			if (GameManager.singleton.ClearPanel.gameObject.activeSelf)
 			{
-				this.localPlayer.draw.Bomb(true);
-				this.localPlayer.draw.canPaint = true;
+				localPlayer.draw.Bomb(true);
+				localPlayer.draw.canPaint = true;
 				GameManager.singleton.ClearPanel.gameObject.SetActive(false);
 			}
 			else if (GameManager.singleton.EscWindowPanel.gameObject.activeSelf)
@@ -595,16 +566,16 @@ public class CrocManager : Photon.MonoBehaviour
 				GameManager.singleton.ChangeTo(GameManager.singleton.MenuPanel);
 				Application.LoadLevel("AfterGame");
 			}
-			else if (!this.PCChat)
+			else if (!PCChat)
 			{
-				this.PCChat = true;
+				PCChat = true;
 				GameManager.singleton.KeyBoardChat.ActivateInputField();
-				this.localPlayer.canControll = false;
+				localPlayer.canControll = false;
 			}
 			
 		}
 
-		if (UnityEngine.Input.GetKeyDown(KeyCode.F) && !this.PCChat)
+		if (Input.GetKeyDown(KeyCode.F) && !PCChat)
 		{
 			if (!FriendManager.singleton.RIList.activeSelf)
 			{
@@ -615,7 +586,7 @@ public class CrocManager : Photon.MonoBehaviour
 				FriendManager.singleton.BTCloseR();
 			}
 		}
-		if (Input.GetKeyDown(KeyCode.LeftShift) && this.PCChat == false)
+		if (Input.GetKeyDown(KeyCode.LeftShift) && PCChat == false)
 		{
 			if (GameManager.singleton.helpIvent[0].activeSelf == false)
 			{
@@ -637,70 +608,70 @@ public class CrocManager : Photon.MonoBehaviour
 
 	private void KeysIvent()
 	{
-		if (UnityEngine.Input.GetKeyDown(KeyCode.Alpha1) && !this.PCChat)
+		if (Input.GetKeyDown(KeyCode.Alpha1) && !PCChat)
 		{
 			if (GameManager.singleton.ColorPanel.gameObject.activeSelf)
 			{
 				GameManager.singleton.CloseColorPanel();
-				this.localPlayer.draw.canPaint = true;
+				localPlayer.draw.canPaint = true;
 			}
 			else
 			{
-				this.localPlayer.draw.canPaint = false;
+				localPlayer.draw.canPaint = false;
 				GameManager.singleton.Icolor();
 			}
 		}
-		if (UnityEngine.Input.GetKeyDown(KeyCode.Alpha2) && !this.PCChat)
+		if (Input.GetKeyDown(KeyCode.Alpha2) && !PCChat)
 		{
-			this.localPlayer.draw.Type = BrushType.Pen;
-			this.localPlayer.draw.SetTool(1);
+			localPlayer.draw.Type = BrushType.Pen;
+			localPlayer.draw.SetTool(1);
 		}
-		if (UnityEngine.Input.GetKeyDown(KeyCode.Alpha3) && !this.PCChat)
+		if (Input.GetKeyDown(KeyCode.Alpha3) && !PCChat)
 		{
-			this.localPlayer.draw.Type = BrushType.Eraser;
-			this.localPlayer.draw.SetTool(2);
+			localPlayer.draw.Type = BrushType.Eraser;
+			localPlayer.draw.SetTool(2);
 		}
-		if (UnityEngine.Input.GetKeyDown(KeyCode.Alpha4) && !this.PCChat)
+		if (Input.GetKeyDown(KeyCode.Alpha4) && !PCChat)
 		{
-			this.localPlayer.draw.Type = BrushType.Fill;
-			this.localPlayer.draw.SetTool(3);
+			localPlayer.draw.Type = BrushType.Fill;
+			localPlayer.draw.SetTool(3);
 		}
-		if (UnityEngine.Input.GetKeyDown(KeyCode.Alpha5) && !this.PCChat)
+		if (Input.GetKeyDown(KeyCode.Alpha5) && !PCChat)
 		{
-			this.localPlayer.draw.Type = BrushType.Box;
-			this.localPlayer.draw.SetTool(5);
+			localPlayer.draw.Type = BrushType.Box;
+			localPlayer.draw.SetTool(5);
 		}
-		if (UnityEngine.Input.GetKeyDown(KeyCode.Alpha6) && !this.PCChat)
+		if (Input.GetKeyDown(KeyCode.Alpha6) && !PCChat)
 		{
-			this.localPlayer.draw.Type = BrushType.Circle;
-			this.localPlayer.draw.SetTool(6);
+			localPlayer.draw.Type = BrushType.Circle;
+			localPlayer.draw.SetTool(6);
 		}
-		if (UnityEngine.Input.GetKeyDown(KeyCode.Alpha7) && !this.PCChat)
+		if (Input.GetKeyDown(KeyCode.Alpha7) && !PCChat)
 		{
-			this.localPlayer.draw.Type = BrushType.Line;
-			this.localPlayer.draw.SetTool(7);
+			localPlayer.draw.Type = BrushType.Line;
+			localPlayer.draw.SetTool(7);
 		}
-		if (UnityEngine.Input.GetKeyDown(KeyCode.C) && !this.PCChat)
+		if (Input.GetKeyDown(KeyCode.C) && !PCChat)
 		{
 			if (GameManager.singleton.ClearPanel.gameObject.activeSelf)
 			{
 				GameManager.singleton.ClearPanel.gameObject.SetActive(false);
-				this.localPlayer.draw.canPaint = true;
+				localPlayer.draw.canPaint = true;
 			}
 			else
 			{
-				this.localPlayer.draw.canPaint = false;
+				localPlayer.draw.canPaint = false;
 				GameManager.singleton.Ibomb();
 			}
 		}
 
-		if (UnityEngine.Input.GetKeyDown(KeyCode.Z) && !this.PCChat)
+		if (Input.GetKeyDown(KeyCode.Z) && !PCChat)
 		{
-			this.localPlayer.draw.Undo();
+			localPlayer.draw.Undo();
 		}
-		if (UnityEngine.Input.GetKeyDown(KeyCode.X) && !this.PCChat)
+		if (Input.GetKeyDown(KeyCode.X) && !PCChat)
 		{
-			this.localPlayer.draw.Redo();
+			localPlayer.draw.Redo();
 		}
 	}
 
@@ -708,17 +679,17 @@ public class CrocManager : Photon.MonoBehaviour
 	{
 		
 		
-		if (!this.wins)
+		if (!wins)
 		{
-			this.autoStart = true;
-			this.Finish = false;
-			this.makingMast = false;
-			this.Selected = false;
-			this.state = CState.FINISHED;
-			this.startTimeRound = PhotonNetwork.time + 5;
+			autoStart = true;
+			Finish = false;
+			makingMast = false;
+			Selected = false;
+			state = CState.FINISHED;
+			startTimeRound = PhotonNetwork.time + 5;
 			GameManager.singleton.PanelLeave.SetActive(true);
 			GameManager.singleton.Leaver.text = newMasterClient.NickName + " " + Language.Get("LEAVE");
-			base.Invoke("closeLeaver", 3f);
+			Invoke("closeLeaver", 3f);
 		}
 	}
 	private void closeLeaver()
@@ -728,30 +699,17 @@ public class CrocManager : Photon.MonoBehaviour
 	public void OnPhotonPlayerConnected(PhotonPlayer newPlayer)
 	{
 
-		GameManager.singleton.roomName.text = string.Concat(new string[]
-		{
-			PhotonNetwork.room.Name,
-			" (",
-			this.rPrivate,
-			") ",
-			PhotonNetwork.playerList.Length.ToString(),
-			"/",
-			"12"
-		});
-		GameManager.singleton.roomPlayersHeader.text = Language.Get("TPL") + " " + PhotonNetwork.playerList.Length.ToString() + "/" + "12";
-		if (this.state == default(CState) || this.state == CState.COUNTDOWN)
+		GameManager.singleton.roomName.text = PhotonNetwork.room.Name + " (" + rPrivate + ") " + PhotonNetwork.playerList.Length + "/12";
+		GameManager.singleton.roomPlayersHeader.text = Language.Get("TPL") + " " + PhotonNetwork.playerList.Length + "/12";
+		if (state == CState.START || state == CState.COUNTDOWN)
 		{
 			
 			if (PhotonNetwork.isMasterClient)
 			{
 			 
-				this.photonView.RPC("SetState", PhotonTargets.AllBuffered, new object[]
-				{
-					1,
-					0f
-				});
+				photonView.RPC("SetState", PhotonTargets.AllBuffered, 1, 0f);
 			}
-			this.state = CState.START;
+			state = CState.START;
 			if (PhotonNetwork.playerList.Length >= 12)
 			{
 				PhotonNetwork.room.IsOpen = false;
@@ -774,29 +732,16 @@ public class CrocManager : Photon.MonoBehaviour
 			GameManager.singleton.Leaver.text = disconnetedPlayer.NickName + " " + Language.Get("LEAVE");
 		}
 
-		GameManager.singleton.roomName.text = string.Concat(new string[]
-		{
-			PhotonNetwork.room.Name,
-			" (",
-			this.rPrivate,
-			") ",
-			PhotonNetwork.playerList.Length.ToString(),
-			"/",
-			"12"
-		});
-		GameManager.singleton.roomPlayersHeader.text = Language.Get("TPL") + " " + PhotonNetwork.playerList.Length.ToString() + "/" + "12";
-		if (this.state == default(CState) || this.state == CState.COUNTDOWN)
+		GameManager.singleton.roomName.text = PhotonNetwork.room.Name + " (" + rPrivate + ") " + PhotonNetwork.playerList.Length + "/12";
+		GameManager.singleton.roomPlayersHeader.text = Language.Get("TPL") + " " + PhotonNetwork.playerList.Length + "/12";
+		if (state == CState.START || state == CState.COUNTDOWN)
 		{
 			if (PhotonNetwork.isMasterClient)
 			{
 				
-				this.photonView.RPC("SetState", PhotonTargets.AllBuffered, new object[]
-				{
-					1,
-					0f
-				});
+				photonView.RPC("SetState", PhotonTargets.AllBuffered, 1, 0f);
 			}
-			this.state = CState.START;
+			state = CState.START;
 			
 			PhotonNetwork.room.IsOpen = true;
 			if (GameManager.singleton.gVisible.isOn)
