@@ -86,7 +86,7 @@ public class CrocManager : Photon.MonoBehaviour
 		Transform start = spawnPos[UnityEngine.Random.Range(0, spawnPos.Length)];
 		GameObject PlayerGO = PhotonNetwork.Instantiate("Player" + ((int)PhotonNetwork.player.CustomProperties["pers"] + 1).ToString(), start.position, start.rotation, 0);
 		localPlayer = PlayerGO.GetComponent<Player>();
-		localPlayer.typeGame = 1;
+		localPlayer.typeGame = (int)typeGame.CROC;
 		AudioManager.instance.playerT = PlayerGO.transform.GetChild(0).transform;
 		localPlayer.draw.moneta.gameObject.SetActive(false);
 	  
